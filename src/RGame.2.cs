@@ -156,7 +156,7 @@ namespace Ralvelia
 			} while (!Completed);
 		}
 
-		public void DrawRingBox(Vector2 position, float w, float h, float thickness, Color c, float a, int tex_index)
+		public void DrawRingBox(Vector2 position, float w, float h, float thickness, Color c, float a, int tex_index = 50)
 		{
 			c.a = a;
 			if (quadIndex < numTotalQuads - 4 && thickness > 0.001f)

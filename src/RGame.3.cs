@@ -272,7 +272,7 @@ namespace Ralvelia
 						switch( menu_selection )
 						{
 							case 0:
-								MoreGames.OpenThisGame();
+								OpenRateTheGame();
 								rate_the_game_done = true;
 								sub_state = 11;
 								state_timer = 0;

@@ -266,7 +266,7 @@ public partial class RGame
 			quadIndex++;
 		}
 	}
-	public void DrawQuadUI(Vector2 position, float w, float h, Color c, float a, int tex_index, EdgeFade ef = EdgeFade.NONE)
+	public void DrawQuadUI(Vector2 position, float w, float h, Color c, float a, int tex_index = 50, EdgeFade ef = EdgeFade.NONE)
 	{
 		if(quadIndex < numTotalQuads)
 		{
@@ -419,6 +419,36 @@ public partial class RGame
 			UVs[v+1].y = cur_atlas.left_top[tex_index].y;
 			
 			quadIndex++;
+		}
+	}
+	
+	// The horizontal twin of DrawBarVertical, centred on position: end caps w wide around a middle
+	// width long, all 2*h high; the caps take the sprite's outer halves, the middle its centre column.
+	public void DrawQuadBarHorizontal(Vector2 position, float w, float h, float width, Color c, int tex_index)
+	{
+		if(quadIndex < numTotalQuads-2)
+		{
+			float mid = (cur_atlas.left_top[tex_index].x+cur_atlas.right_bottom[tex_index].x)*0.5f;
+			float[] x = { position.x - width*0.5f - w, position.x - width*0.5f, position.x + width*0.5f, position.x + width*0.5f + w };
+			float[] u = { cur_atlas.left_top[tex_index].x, mid, mid, cur_atlas.right_bottom[tex_index].x };
+			for(int i = 0; i < 3; i++)
+			{
+				int v = quadIndex*4;
+				vertices[v  ].x = vertices[v+1].x = x[i];
+				vertices[v+2].x = vertices[v+3].x = x[i+1];
+				vertices[v  ].y = vertices[v+3].y = -position.y - h;
+				vertices[v+1].y = vertices[v+2].y = -position.y + h;
+				vertices[v  ].z = vertices[v+1].z = vertices[v+2].z = vertices[v+3].z = z_offset;
+				
+				colors[v  ] = colors[v+1] = colors[v+2] = colors[v+3] = c;
+				
+				UVs[v  ].x = UVs[v+1].x = u[i];
+				UVs[v+2].x = UVs[v+3].x = u[i+1];
+				UVs[v+1].y = UVs[v+2].y = cur_atlas.left_top[tex_index].y;
+				UVs[v  ].y = UVs[v+3].y = cur_atlas.right_bottom[tex_index].y;
+				
+				quadIndex++;
+			}
 		}
 	}
 	

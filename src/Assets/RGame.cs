@@ -3,19 +3,12 @@ using UnityEngine;
 
 namespace Ralvelia
 {
-	public class RGame
+	public partial class RGame
 	{
 
-		public GameAtlas cur_atlas;
 	
-		public Vector3[] vertices;
-		public Vector2[] UVs;
-		public Color[] colors;	
 	
-		public int numTotalQuads;
-		public int quadIndex;
 	
-		public float z_offset;
 	
 		public void DrawFrameEmptyCenter(Vector2 position, float w, float h, float middle_w, float middle_h, Color c, int tex_index)
 		{

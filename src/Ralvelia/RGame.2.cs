@@ -836,7 +836,7 @@ namespace Ralvelia
 
         public void Initialize()
         {
-            this.game_state = (this.next_game_state = GameState.MENU);
+            this.game_state = (this.next_game_state = GameState.GS_INIT);
             this.state_timer = 0f;
             this.sub_state = 0;
             this.camera.InitializeCamera(SCREEN_CENTER, 1f);

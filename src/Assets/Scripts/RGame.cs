@@ -747,7 +747,7 @@ namespace Ralvelia {
             }
         }
 
-        public void DrawMonoString(string s, Vector2 position, float scale, Color color, StringOffset so,
+        public void DrawMonoString(string s, Vector2 position, float scale, Color color, StringOffset so = StringOffset.CENTER,
             bool outline = false) {
             int s_len = s.Length;
             if (s_len + quadIndex >= numTotalQuads)

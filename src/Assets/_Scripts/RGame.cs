@@ -9,6 +9,9 @@ namespace Ralvelia
         /* Defines for GRID measurements */
         public const float GMGRID_SZ = 90.0f;
         public const float GMGRID_SZD = 44.0f;  
+
+        /* Directions (Grid's names for RUI.DIR_*) */
+        public const int UP = RUI.DIR_UP, DOWN = RUI.DIR_DOWN, LEFT = RUI.DIR_LEFT, RIGHT = RUI.DIR_RIGHT;
 		public const float UIGRID_SZ = 45.0f;
 
         /* Font defines */
@@ -751,7 +754,7 @@ namespace Ralvelia
 			Color col = C_black;
 			col.a = 0.4f;
 			Vector2 offset = (Vector2.up * 2.0f);
-			Particle part;
+			ParticleStruct part;
 			for (int i = 0; i < pm.MAX_PARTICLES; ++i)
 			{
 				part = pm.particle[i];
@@ -771,7 +774,7 @@ namespace Ralvelia
 			Color col = C_black;
 			col.a = 0.4f;
 			Vector2 offset = (Vector2.up * 2.0f);
-			Particle part;
+			ParticleStruct part;
 			for (int i = 0; i < pm.MAX_PARTICLES; ++i)
 			{
 				part = pm.particle[i];

@@ -6,6 +6,12 @@ public class UnityAudioLayer : MonoBehaviour {
 	// --- --- --- SOUND EFFECTS --- --- --- //
 
 	private const int MAX_SOURCES = 32;
+	// Menu sound cues (PlayCue takes the effect's index)
+	public static class SfxType {
+		public const int SELECT = (int)SoundEffect.UI_SELECT;
+		public const int BUTTON = (int)SoundEffect.UI_BUTTON;
+		public const int TOGGLE = (int)SoundEffect.UI_TOGGLE;
+	}
 	public bool debug_sounds = false;
 	public Vector3 camera_pos;
 

@@ -10,6 +10,9 @@ namespace Ralvelia{
     public long[] achieve_value;        //Current value of achievements
     public bool[] achieve_complete;     //True if the achievement has been completed
 
+    //Achievement indexes by name (BAD = 0 is the BLOCKS goal)
+    public enum Types { BAD, IDIOT, VSKILLED, VANISHING }
+
     //Game data
     RGame game;
 

@@ -1,0 +1,38 @@
+using System;
+using System.IO;
+using Ralvelia;
+using UnityEngine;
+using Xunit;
+
+[assembly: CollectionBehavior(DisableTestParallelization = true)]
+
+// A player session on a fresh data folder, with a More Games server folder of its own.
+public class Session
+{
+	public readonly string data = Path.Combine(Path.GetTempPath(), "sideswype-" + Guid.NewGuid().ToString("N"));
+	public string server { get { return Path.Combine(data, "server"); } }
+	public Player player;
+	public RGame game { get { return player.game; } }
+
+	public Session(bool editor = false, bool news = false, string server_url = null)
+	{
+		Directory.CreateDirectory(server);
+		foreach (string f in Directory.GetFiles(Path.Combine(AppContext.BaseDirectory, "MoreGamesServer")))
+			if (news || Path.GetFileName(f) != "news.txt") File.Copy(f, Path.Combine(server, Path.GetFileName(f)));
+		GameServices.trial_mode = true;
+		PopupManager.DRAWING_POPUP = false;
+		Start(editor, server_url);
+	}
+
+	// (re)start the player on the same data folder and wait for the main menu
+	public void Start(bool editor = false, string server_url = null)
+	{
+		player = new Player(data, server_url ?? new Uri(server + "/").AbsoluteUri, editor, 7);
+		player.Wait(1.5f);
+	}
+
+	public void Tap(float x, float y) { player.Tap(x, y); player.Wait(1f); }
+	public GameState State { get { return game.game_state; } }
+	public bool Showing(int layer, UIElementType t) { return game.ui_manager[layer].TypeExists(t); }
+	public string Prefs { get { return File.ReadAllText(Path.Combine(data, "SideSwype.prefs")); } }
+}

@@ -36,3 +36,49 @@ public class Session
 	public bool Showing(int layer, UIElementType t) { return game.ui_manager[layer].TypeExists(t); }
 	public string Prefs { get { return File.ReadAllText(Path.Combine(data, "SideSwype.prefs")); } }
 }
+
+public static class Board
+{
+	// empty board, then "c r color [special]" cells of NORMAL blocks
+	public static void Clear(RGame g)
+	{
+		foreach (Cell cell in g.grid.cells) cell.type = CellType.EMPTY;
+	}
+
+	public static void Put(RGame g, int c, int r, int color, CellType type = CellType.NORMAL, int special = 0)
+	{
+		Cell cell = g.grid.cells[c, r];
+		cell.type = type;
+		cell.c_idx = color;
+		cell.special = special;
+	}
+
+	// 24 blocks in a checkerboard of the two colours (no three in a line), (4,4) empty
+	public static void AlmostFull(RGame g)
+	{
+		for (int c = 0; c < 5; c++)
+			for (int r = 0; r < 5; r++)
+				Put(g, c, r, (c + r) % 2);
+		g.grid.cells[4, 4].type = CellType.EMPTY;
+	}
+
+	public static int Count(RGame g, CellType t)
+	{
+		int n = 0;
+		foreach (Cell cell in g.grid.cells) if (cell.type == t) n++;
+		return n;
+	}
+}
+
+public static class Log
+{
+	// what the game and the stand-ins print while a runs
+	public static string Of(Action a)
+	{
+		TextWriter old = Console.Out;
+		var w = new StringWriter();
+		Console.SetOut(w);
+		try { a(); } finally { Console.SetOut(old); }
+		return w.ToString();
+	}
+}

@@ -359,7 +359,7 @@ namespace Ralvelia
 
 		}
 
-		public void Destroy(bool no_effects = false, bool post = false)
+		public void Destroy(bool no_effects = true, bool post = false)
 		{
 			if(!no_effects)
 			{

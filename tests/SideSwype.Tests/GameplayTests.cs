@@ -1,0 +1,85 @@
+using Ralvelia;
+using UnityEngine;
+using Xunit;
+
+public class GameplayTests
+{
+	// a new player: PLAY shows how to play, READY starts the game
+	public static Session Playing(bool editor = false)
+	{
+		var s = new Session(editor);
+		s.Tap(270, 154);
+		Assert.Equal(GameState.GS_HOW_TO_PLAY, s.State);
+		s.Tap(270, 795);
+		s.player.Wait(1f);
+		Assert.Equal(GameState.GS_GAMEPLAY, s.State);
+		Assert.Equal(GameplayState.PLAY_GAME, s.game.sub_state);
+		return s;
+	}
+
+	public static void SwipeRight(Session s) { s.player.Swipe(170, 480, 370, 480); s.player.Wait(2f); }
+
+	[Fact]
+	public void PlayShowsHowToPlayThenReadyStartsWithEightBlocks()
+	{
+		var s = Playing();
+		Assert.Equal(5 + RGame.GRID_SPAWNS, s.game.grid.CountLiveCells());	// the first spawn brings five more
+		Assert.Equal(0, s.game.score);
+	}
+
+	[Fact]
+	public void ASwypeSlidesEveryBlockAndAMatchScoresAndRefills()
+	{
+		var s = Playing();
+		Board.Clear(s.game);
+		Board.Put(s.game, 0, 2, 0);
+		Board.Put(s.game, 2, 2, 0);
+		Board.Put(s.game, 4, 2, 0);
+		Board.Put(s.game, 1, 0, 1);
+		SwipeRight(s);
+		Assert.Equal(GameplayState.PLAY_GAME, s.game.sub_state);
+		Assert.Equal(3, s.game.score);					// three blocks, one match, no bonus
+		Assert.Equal(CellType.NORMAL, s.game.grid.cells[4, 0].type);	// the lone block slid right
+		Assert.Equal(1, s.game.grid.cells[4, 0].c_idx);
+		Assert.Equal(1 + 3, s.game.grid.CountLiveCells());	// three new blocks
+		Assert.Equal(1, s.game.moves);
+		Assert.Equal(3, s.game.high_moves[0]);
+		Assert.Equal(1, s.game.achievements.achieve_value[RUI.ACH_SWIPE_START]);
+		Assert.Equal(3, s.game.achievements.achieve_value[(int)Achievements.Types.BAD]);
+	}
+
+	[Fact]
+	public void SwypesGoEachWay()
+	{
+		var s = Playing();
+		// right, left, up, down from the middle
+		float[,] swipe = { { 170, 480, 370, 480 }, { 370, 480, 170, 480 }, { 270, 580, 270, 380 }, { 270, 380, 270, 580 } };
+		int[,] to = { { 4, 2 }, { 0, 2 }, { 2, 4 }, { 2, 0 } };
+		for (int i = 0; i < 4; i++)
+		{
+			Board.Clear(s.game);
+			Board.Put(s.game, 2, 2, 0);
+			s.player.Swipe(swipe[i, 0], swipe[i, 1], swipe[i, 2], swipe[i, 3]);
+			s.player.Wait(2f);
+			Assert.Equal(0, s.game.grid.cells[to[i, 0], to[i, 1]].c_idx);
+			Assert.Equal(CellType.NORMAL, s.game.grid.cells[to[i, 0], to[i, 1]].type);
+			Assert.Equal(i + 1, s.game.moves);
+		}
+	}
+
+	[Fact]
+	public void TwoMatchesInOneSwypeAddTheComboBonus()
+	{
+		var s = Playing();
+		Board.Clear(s.game);
+		// a row and a column of three that share the corner (4,2)
+		Board.Put(s.game, 2, 2, 0);
+		Board.Put(s.game, 3, 2, 0);
+		Board.Put(s.game, 4, 2, 0);
+		Board.Put(s.game, 4, 3, 0);
+		Board.Put(s.game, 4, 4, 0);
+		SwipeRight(s);
+		// five blocks + TriangularSum(1) for two matches
+		Assert.Equal(5 + 1, s.game.score);
+	}
+}

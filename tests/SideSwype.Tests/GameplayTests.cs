@@ -83,3 +83,92 @@ public class GameplayTests
 		Assert.Equal(5 + 1, s.game.score);
 	}
 }
+
+public class SpecialBlockTests
+{
+	[Fact]
+	public void AFourBlockGoesOnlyInALineOfFourAndLeavesABlastBlockWithItsTutorial()
+	{
+		var s = GameplayTests.Playing();
+		Board.Clear(s.game);
+		Board.Put(s.game, 2, 2, 0, CellType.NORMAL, 4);
+		Board.Put(s.game, 3, 2, 0);
+		Board.Put(s.game, 4, 2, 0);
+		GameplayTests.SwipeRight(s);
+		Assert.Equal(CellType.NORMAL, s.game.grid.cells[2, 2].type);	// a line of three leaves it
+		Assert.Equal(4, s.game.grid.cells[2, 2].special);
+
+		Board.Clear(s.game);
+		for (int c = 1; c < 5; c++) Board.Put(s.game, c, 2, 0, CellType.NORMAL, c == 2 ? 4 : 0);
+		GameplayTests.SwipeRight(s);
+		Assert.Equal(CellType.CROSS, s.game.grid.cells[2, 2].type);
+		Assert.Equal(0, s.game.grid.cells[2, 2].special);
+		Assert.Equal(4 + 1 + 2, s.game.move_score);	// four blocks, a line of four is two matches (+1), the 4-block bonus
+		Assert.Equal(GameplayState.TUTORIAL_FULLSCREEN, s.game.sub_state);
+		Assert.True(s.Showing(UIHeader.UH_POP_FOR_SPACE, UIElementType.POPUP_BONUS));
+		s.Tap(270, 480);
+		Assert.Equal(GameplayState.PLAY_GAME, s.game.sub_state);
+		Assert.Equal(1, s.game.achievements.achieve_value[2]);
+	}
+
+	[Fact]
+	public void AFiveBlockLeavesAColourBomb()
+	{
+		var s = GameplayTests.Playing();
+		Board.Clear(s.game);
+		for (int c = 0; c < 5; c++) Board.Put(s.game, c, 2, 1, CellType.NORMAL, c == 0 ? 5 : 0);
+		GameplayTests.SwipeRight(s);
+		Assert.Equal(CellType.BOMB, s.game.grid.cells[0, 2].type);
+		Assert.Equal(1, s.game.achievements.achieve_value[3]);
+	}
+
+	[Fact]
+	public void TheBlastDestroysItsFourNeighboursForABonus()
+	{
+		var s = GameplayTests.Playing();
+		Board.Clear(s.game);
+		Board.Put(s.game, 2, 2, 0);
+		Board.Put(s.game, 3, 2, 0);
+		Board.Put(s.game, 4, 2, 0, CellType.CROSS);
+		Board.Put(s.game, 4, 3, 1);
+		Board.Put(s.game, 4, 1, 1);
+		Board.Put(s.game, 0, 0, 1);
+		GameplayTests.SwipeRight(s);
+		Assert.Equal(CellType.EMPTY, s.game.grid.cells[4, 3].type);
+		Assert.Equal(CellType.EMPTY, s.game.grid.cells[4, 1].type);
+		Assert.Equal(1, s.game.grid.cells[4, 0].c_idx);		// not a neighbour: stays
+		// three matched, two blasted; the cross's bonus 1 and 1 for each blasted block
+		Assert.Equal(5 + 1 + 2, s.game.move_score);
+	}
+
+	[Fact]
+	public void TheBombDestroysItsWholeColour()
+	{
+		var s = GameplayTests.Playing();
+		Board.Clear(s.game);
+		Board.Put(s.game, 2, 2, 1);
+		Board.Put(s.game, 3, 2, 1, CellType.BOMB);
+		Board.Put(s.game, 4, 2, 1);
+		Board.Put(s.game, 0, 4, 1);
+		Board.Put(s.game, 4, 0, 1);
+		Board.Put(s.game, 4, 4, 0);
+		GameplayTests.SwipeRight(s);
+		Assert.Equal(5 + 5 + 2 * 2, s.game.move_score);	// three matched and two more of its colour; bomb bonus 5, 2 each
+		Assert.Equal(CellType.NORMAL, s.game.grid.cells[4, 4].type);	// the other colour stays
+	}
+
+	[Fact]
+	public void SpawnsRiseToFourPastDifficulty25AndFiveAfter100()
+	{
+		var s = GameplayTests.Playing();
+		Board.Clear(s.game);
+		s.game.difficulty = 25;
+		GameplayTests.SwipeRight(s);
+		Assert.Equal(4, RGame.GRID_SPAWNS);
+		Assert.True(s.Showing(UIHeader.UH_POP_FOR_SPACE, UIElementType.POPUP_SPAWNS));
+		Board.Clear(s.game);
+		s.game.difficulty = 100;
+		GameplayTests.SwipeRight(s);
+		Assert.Equal(5, RGame.GRID_SPAWNS);
+	}
+}

@@ -172,3 +172,110 @@ public class SpecialBlockTests
 		Assert.Equal(5, RGame.GRID_SPAWNS);
 	}
 }
+
+public class GameOverAndPauseTests
+{
+	[Fact]
+	public void AFullBoardEndsTheGameAndTheScoreEntersTheBestLists()
+	{
+		var s = GameplayTests.Playing();
+		Board.AlmostFull(s.game);
+		s.game.score = 700;
+		GameplayTests.SwipeRight(s);
+		Assert.Equal(GameplayState.GAMEOVER, s.game.sub_state);
+		Assert.True(s.Showing(UIHeader.UH_POP_FOR_SPACE, UIElementType.POPUP_GAMEOVER));
+		Assert.Equal(700, s.game.high_scores[0]);
+		Assert.Equal(1, s.game.achievements.achieve_value[RUI.ACH_SCORE_1000]);	// SCORE 500
+		Assert.Contains("score 700 to leaderboard LEADERBOARD_ID_1", GameServices.reported);
+
+		s.Tap(270, 480);
+		Assert.Equal(GameState.GS_GAMEOVER, s.State);
+		s.Tap(270, 705);	// PLAY AGAIN
+		s.player.Wait(1f);
+		Assert.Equal(GameState.GS_GAMEPLAY, s.State);
+		Assert.Equal(0, s.game.score);
+
+		Board.AlmostFull(s.game);
+		GameplayTests.SwipeRight(s);
+		s.Tap(270, 480);
+		s.Tap(270, 795);	// MAIN MENU
+		Assert.Equal(GameState.GS_MAIN_MENU, s.State);
+		Assert.True(s.game.new_game);
+		Assert.Equal(700, s.game.high_scores[0]);
+		Assert.Equal(0, s.game.high_scores[1]);
+	}
+
+	[Fact]
+	public void ThePauseMenuResumesAndItsMainMenuKeepsTheBoardToContinue()
+	{
+		var s = GameplayTests.Playing();
+		GameplayTests.SwipeRight(s);
+		long score = s.game.score;
+		int live = s.game.grid.CountLiveCells();
+
+		s.Tap(270, 806);	// MENU
+		Assert.True(s.game.paused);
+		Assert.True(s.Showing(UIHeader.UH_OVERLAY, UIElementType.PAUSE));
+		s.Tap(270, 266);	// SOUND FX acts as in options
+		Assert.Equal(4, s.game.opt_sfx_volume);
+		s.Tap(270, 154);	// PLAY
+		Assert.False(s.game.paused);
+		Assert.Equal(GameplayState.PLAY_GAME, s.game.sub_state);
+
+		s.Tap(270, 806);
+		s.Tap(270, 795);	// MAIN MENU
+		s.player.Wait(1f);
+		Assert.Equal(GameState.GS_MAIN_MENU, s.State);
+		Assert.False(s.game.new_game);				// CONTINUE
+		Assert.Equal(score, s.game.gss.score);
+		s.Tap(270, 154);
+		s.player.Wait(1f);
+		Assert.Equal(GameState.GS_GAMEPLAY, s.State);
+		Assert.Equal(GameplayState.PLAY_GAME, s.game.sub_state);
+		Assert.Equal(live, s.game.grid.CountLiveCells());
+		Assert.Equal(1, s.game.moves);
+	}
+
+	static float MaxSideways(bool reduce)
+	{
+		var s = GameplayTests.Playing();
+		s.game.opt_reduce_shake = reduce;
+		Transform cam = GameObject.Find("Main Camera").transform;
+		s.player.Swipe(170, 480, 370, 480);
+		float max = 0f;
+		for (int i = 0; i < 60; i++)
+		{
+			s.player.Frame();
+			max = Mathf.Max(max, Mathf.Abs(cam.position.x));
+		}
+		return max;
+	}
+
+	[Fact]
+	public void ASwypeShakesTheCameraLessWithReduceShake()
+	{
+		float full = MaxSideways(false), reduced = MaxSideways(true);
+		Assert.True(full > 3.6f, "full " + full);
+		Assert.True(reduced > 0f && reduced <= 3.6f, "reduced " + reduced);	// 0.3 of the 12 at most
+	}
+
+	static int FramesToPlay(bool fast)
+	{
+		var s = GameplayTests.Playing();
+		s.game.opt_fast_anim = fast;
+		Board.Clear(s.game);
+		Board.Put(s.game, 2, 2, 0);
+		Board.Put(s.game, 3, 2, 0);
+		Board.Put(s.game, 4, 2, 0);
+		s.player.Swipe(170, 480, 370, 480);
+		int n = 0;
+		while (s.game.sub_state != GameplayState.PLAY_GAME) { s.player.Frame(); n++; }
+		return n;
+	}
+
+	[Fact]
+	public void FastAnimsShortenTheDestroyAndSpawnSteps()
+	{
+		Assert.True(FramesToPlay(true) < FramesToPlay(false));
+	}
+}

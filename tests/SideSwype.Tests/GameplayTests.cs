@@ -4,25 +4,10 @@ using Xunit;
 
 public class GameplayTests
 {
-	// a new player: PLAY shows how to play, READY starts the game
-	public static Session Playing(bool editor = false)
-	{
-		var s = new Session(editor);
-		s.Tap(270, 154);
-		Assert.Equal(GameState.GS_HOW_TO_PLAY, s.State);
-		s.Tap(270, 795);
-		s.player.Wait(1f);
-		Assert.Equal(GameState.GS_GAMEPLAY, s.State);
-		Assert.Equal(GameplayState.PLAY_GAME, s.game.sub_state);
-		return s;
-	}
-
-	public static void SwipeRight(Session s) { s.player.Swipe(170, 480, 370, 480); s.player.Wait(2f); }
-
 	[Fact]
 	public void PlayShowsHowToPlayThenReadyStartsWithEightBlocks()
 	{
-		var s = Playing();
+		var s = Play.Start();
 		Assert.Equal(5 + RGame.GRID_SPAWNS, s.game.grid.CountLiveCells());	// the first spawn brings five more
 		Assert.Equal(0, s.game.score);
 	}
@@ -30,13 +15,13 @@ public class GameplayTests
 	[Fact]
 	public void ASwypeSlidesEveryBlockAndAMatchScoresAndRefills()
 	{
-		var s = Playing();
+		var s = Play.Start();
 		Board.Clear(s.game);
 		Board.Put(s.game, 0, 2, 0);
 		Board.Put(s.game, 2, 2, 0);
 		Board.Put(s.game, 4, 2, 0);
 		Board.Put(s.game, 1, 0, 1);
-		SwipeRight(s);
+		Play.SwipeRight(s);
 		Assert.Equal(GameplayState.PLAY_GAME, s.game.sub_state);
 		Assert.Equal(3, s.game.score);					// three blocks, one match, no bonus
 		Assert.Equal(CellType.NORMAL, s.game.grid.cells[4, 0].type);	// the lone block slid right
@@ -51,7 +36,7 @@ public class GameplayTests
 	[Fact]
 	public void SwypesGoEachWay()
 	{
-		var s = Playing();
+		var s = Play.Start();
 		// right, left, up, down from the middle
 		float[,] swipe = { { 170, 480, 370, 480 }, { 370, 480, 170, 480 }, { 270, 580, 270, 380 }, { 270, 380, 270, 580 } };
 		int[,] to = { { 4, 2 }, { 0, 2 }, { 2, 4 }, { 2, 0 } };
@@ -70,7 +55,7 @@ public class GameplayTests
 	[Fact]
 	public void TwoMatchesInOneSwypeAddTheComboBonus()
 	{
-		var s = Playing();
+		var s = Play.Start();
 		Board.Clear(s.game);
 		// a row and a column of three that share the corner (4,2)
 		Board.Put(s.game, 2, 2, 0);
@@ -78,7 +63,7 @@ public class GameplayTests
 		Board.Put(s.game, 4, 2, 0);
 		Board.Put(s.game, 4, 3, 0);
 		Board.Put(s.game, 4, 4, 0);
-		SwipeRight(s);
+		Play.SwipeRight(s);
 		// five blocks + TriangularSum(1) for two matches
 		Assert.Equal(5 + 1, s.game.score);
 	}
@@ -89,18 +74,18 @@ public class SpecialBlockTests
 	[Fact]
 	public void AFourBlockGoesOnlyInALineOfFourAndLeavesABlastBlockWithItsTutorial()
 	{
-		var s = GameplayTests.Playing();
+		var s = Play.Start();
 		Board.Clear(s.game);
 		Board.Put(s.game, 2, 2, 0, CellType.NORMAL, 4);
 		Board.Put(s.game, 3, 2, 0);
 		Board.Put(s.game, 4, 2, 0);
-		GameplayTests.SwipeRight(s);
+		Play.SwipeRight(s);
 		Assert.Equal(CellType.NORMAL, s.game.grid.cells[2, 2].type);	// a line of three leaves it
 		Assert.Equal(4, s.game.grid.cells[2, 2].special);
 
 		Board.Clear(s.game);
 		for (int c = 1; c < 5; c++) Board.Put(s.game, c, 2, 0, CellType.NORMAL, c == 2 ? 4 : 0);
-		GameplayTests.SwipeRight(s);
+		Play.SwipeRight(s);
 		Assert.Equal(CellType.CROSS, s.game.grid.cells[2, 2].type);
 		Assert.Equal(0, s.game.grid.cells[2, 2].special);
 		Assert.Equal(4 + 1 + 2, s.game.move_score);	// four blocks, a line of four is two matches (+1), the 4-block bonus
@@ -114,10 +99,10 @@ public class SpecialBlockTests
 	[Fact]
 	public void AFiveBlockLeavesAColourBomb()
 	{
-		var s = GameplayTests.Playing();
+		var s = Play.Start();
 		Board.Clear(s.game);
 		for (int c = 0; c < 5; c++) Board.Put(s.game, c, 2, 1, CellType.NORMAL, c == 0 ? 5 : 0);
-		GameplayTests.SwipeRight(s);
+		Play.SwipeRight(s);
 		Assert.Equal(CellType.BOMB, s.game.grid.cells[0, 2].type);
 		Assert.Equal(1, s.game.achievements.achieve_value[3]);
 	}
@@ -125,7 +110,7 @@ public class SpecialBlockTests
 	[Fact]
 	public void TheBlastDestroysItsFourNeighboursForABonus()
 	{
-		var s = GameplayTests.Playing();
+		var s = Play.Start();
 		Board.Clear(s.game);
 		Board.Put(s.game, 2, 2, 0);
 		Board.Put(s.game, 3, 2, 0);
@@ -133,7 +118,7 @@ public class SpecialBlockTests
 		Board.Put(s.game, 4, 3, 1);
 		Board.Put(s.game, 4, 1, 1);
 		Board.Put(s.game, 0, 0, 1);
-		GameplayTests.SwipeRight(s);
+		Play.SwipeRight(s);
 		Assert.Equal(CellType.EMPTY, s.game.grid.cells[4, 3].type);
 		Assert.Equal(CellType.EMPTY, s.game.grid.cells[4, 1].type);
 		Assert.Equal(1, s.game.grid.cells[4, 0].c_idx);		// not a neighbour: stays
@@ -144,7 +129,7 @@ public class SpecialBlockTests
 	[Fact]
 	public void TheBombDestroysItsWholeColour()
 	{
-		var s = GameplayTests.Playing();
+		var s = Play.Start();
 		Board.Clear(s.game);
 		Board.Put(s.game, 2, 2, 1);
 		Board.Put(s.game, 3, 2, 1, CellType.BOMB);
@@ -152,7 +137,7 @@ public class SpecialBlockTests
 		Board.Put(s.game, 0, 4, 1);
 		Board.Put(s.game, 4, 0, 1);
 		Board.Put(s.game, 4, 4, 0);
-		GameplayTests.SwipeRight(s);
+		Play.SwipeRight(s);
 		Assert.Equal(5 + 5 + 2 * 2, s.game.move_score);	// three matched and two more of its colour; bomb bonus 5, 2 each
 		Assert.Equal(CellType.NORMAL, s.game.grid.cells[4, 4].type);	// the other colour stays
 	}
@@ -160,15 +145,15 @@ public class SpecialBlockTests
 	[Fact]
 	public void SpawnsRiseToFourPastDifficulty25AndFiveAfter100()
 	{
-		var s = GameplayTests.Playing();
+		var s = Play.Start();
 		Board.Clear(s.game);
 		s.game.difficulty = 25;
-		GameplayTests.SwipeRight(s);
+		Play.SwipeRight(s);
 		Assert.Equal(4, RGame.GRID_SPAWNS);
 		Assert.True(s.Showing(UIHeader.UH_POP_FOR_SPACE, UIElementType.POPUP_SPAWNS));
 		Board.Clear(s.game);
 		s.game.difficulty = 100;
-		GameplayTests.SwipeRight(s);
+		Play.SwipeRight(s);
 		Assert.Equal(5, RGame.GRID_SPAWNS);
 	}
 }
@@ -178,10 +163,10 @@ public class GameOverAndPauseTests
 	[Fact]
 	public void AFullBoardEndsTheGameAndTheScoreEntersTheBestLists()
 	{
-		var s = GameplayTests.Playing();
+		var s = Play.Start();
 		Board.AlmostFull(s.game);
 		s.game.score = 700;
-		GameplayTests.SwipeRight(s);
+		Play.SwipeRight(s);
 		Assert.Equal(GameplayState.GAMEOVER, s.game.sub_state);
 		Assert.True(s.Showing(UIHeader.UH_POP_FOR_SPACE, UIElementType.POPUP_GAMEOVER));
 		Assert.Equal(700, s.game.high_scores[0]);
@@ -196,7 +181,7 @@ public class GameOverAndPauseTests
 		Assert.Equal(0, s.game.score);
 
 		Board.AlmostFull(s.game);
-		GameplayTests.SwipeRight(s);
+		Play.SwipeRight(s);
 		s.Tap(270, 480);
 		s.Tap(270, 795);	// MAIN MENU
 		Assert.Equal(GameState.GS_MAIN_MENU, s.State);
@@ -208,8 +193,8 @@ public class GameOverAndPauseTests
 	[Fact]
 	public void ThePauseMenuResumesAndItsMainMenuKeepsTheBoardToContinue()
 	{
-		var s = GameplayTests.Playing();
-		GameplayTests.SwipeRight(s);
+		var s = Play.Start();
+		Play.SwipeRight(s);
 		long score = s.game.score;
 		int live = s.game.grid.CountLiveCells();
 
@@ -238,7 +223,7 @@ public class GameOverAndPauseTests
 
 	static float MaxSideways(bool reduce)
 	{
-		var s = GameplayTests.Playing();
+		var s = Play.Start();
 		s.game.opt_reduce_shake = reduce;
 		Transform cam = GameObject.Find("Main Camera").transform;
 		s.player.Swipe(170, 480, 370, 480);
@@ -261,7 +246,7 @@ public class GameOverAndPauseTests
 
 	static int FramesToPlay(bool fast)
 	{
-		var s = GameplayTests.Playing();
+		var s = Play.Start();
 		s.game.opt_fast_anim = fast;
 		Board.Clear(s.game);
 		Board.Put(s.game, 2, 2, 0);

@@ -32,8 +32,8 @@ public class SaveTests
 	[Fact]
 	public void AGameLeftThroughThePauseMenuContinuesAfterARestart()
 	{
-		var s = GameplayTests.Playing();
-		GameplayTests.SwipeRight(s);
+		var s = Play.Start();
+		Play.SwipeRight(s);
 		s.Tap(270, 806);
 		s.Tap(270, 795);
 		s.player.Wait(1f);
@@ -55,9 +55,9 @@ public class SaveTests
 	[Fact]
 	public void AFinishedGameStartsANewGameNextTime()
 	{
-		var s = GameplayTests.Playing();
+		var s = Play.Start();
 		Board.AlmostFull(s.game);
-		GameplayTests.SwipeRight(s);
+		Play.SwipeRight(s);
 		s.player.Quit();
 		s.Start();
 		Assert.True(s.game.new_game);

@@ -7,9 +7,9 @@ public class ServicesTests
 	[Fact]
 	public void After75SwypesTheTrialEndsOnTheMainMenuAndPurchaseLeavesItATrial()
 	{
-		var s = GameplayTests.Playing();
+		var s = Play.Start();
 		s.game.moves = 74;
-		string log = Log.Of(() => { GameplayTests.SwipeRight(s); s.player.Wait(1f); });
+		string log = Log.Of(() => { Play.SwipeRight(s); s.player.Wait(1f); });
 		Assert.Contains("Trial mode complete", log);
 		Assert.Equal(GameState.GS_MAIN_MENU, s.State);
 		Assert.True(s.Showing(UIHeader.UH_OVERLAY, UIElementType.PURCHASE_GAME));
@@ -46,10 +46,10 @@ public class ServicesTests
 	[Fact]
 	public void TweetScoreSharesTheScore()
 	{
-		var s = GameplayTests.Playing();
+		var s = Play.Start();
 		Board.AlmostFull(s.game);
 		s.game.score = 321;
-		GameplayTests.SwipeRight(s);
+		Play.SwipeRight(s);
 		s.Tap(270, 480);
 		Assert.Contains("I scored 321 in SideSwype!", Log.Of(() => s.Tap(270, 615)));
 		Assert.Equal(GameState.GS_GAMEOVER, s.State);

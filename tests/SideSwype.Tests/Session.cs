@@ -82,3 +82,21 @@ public static class Log
 		return w.ToString();
 	}
 }
+
+public static class Play
+{
+	// a new player: PLAY shows how to play, READY starts the game
+	public static Session Start()
+	{
+		var s = new Session();
+		s.Tap(270, 154);
+		Assert.Equal(GameState.GS_HOW_TO_PLAY, s.State);
+		s.Tap(270, 795);
+		s.player.Wait(1f);
+		Assert.Equal(GameState.GS_GAMEPLAY, s.State);
+		Assert.Equal(GameplayState.PLAY_GAME, s.game.sub_state);
+		return s;
+	}
+
+	public static void SwipeRight(Session s) { s.player.Swipe(170, 480, 370, 480); s.player.Wait(2f); }
+}

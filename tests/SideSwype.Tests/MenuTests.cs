@@ -123,4 +123,23 @@ public class MenuTests
 		s.Tap(360, 564);	// the third scheme needs one goal
 		Assert.Equal(2, s.game.color_idx);
 	}
+
+	// quads drawn in a frame: one a character of text
+	static int Quads(Session s) { s.player.Frame(); return s.game.quadIndex; }
+
+	[Fact]
+	public void StatsAndBestScoresShowTheirValues()
+	{
+		var s = new Session();
+		s.Tap(270, 592);
+		int before = Quads(s);
+		s.game.achievements.achieve_value[9] = 12345;	// "0" -> "12345"
+		Assert.Equal(before + 4, Quads(s));
+		s.Tap(270, 795);
+		s.Tap(270, 480);
+		before = Quads(s);
+		s.game.high_scores[14] = 12345;
+		s.game.high_moves[4] = 99;			// "+0" -> "+99"
+		Assert.Equal(before + 4 + 1 + 2 * 3, Quads(s));	// and a non-zero entry gets a grey box (3 quads)
+	}
 }

@@ -11,7 +11,6 @@ namespace UnityEngine
 	public class Camera : Behaviour
 	{
 		public Color backgroundColor;
-		public bool orthographic = true;
 		public float orthographicSize = 5f;
 
 		// Orthographic: a ray straight down the view axis from the screen point (bottom-left origin, pixels).
@@ -50,7 +49,6 @@ namespace UnityEngine
 				t1 = Math.Min(t1, b);
 				if (t0 > t1) return false;
 			}
-			hit.distance = t0;
 			hit.point = ray.origin + ray.direction * t0;
 			return true;
 		}

@@ -94,10 +94,7 @@ namespace UnityEngine
 		public Quaternion rotation = Quaternion.identity;
 	}
 
-	public class Behaviour : Component
-	{
-		public bool enabled = true;
-	}
+	public class Behaviour : Component { }
 
 	public class MonoBehaviour : Behaviour { }
 

@@ -37,8 +37,7 @@ public class Player
 		// the scene
 		GameObject cam = new GameObject("Main Camera");
 		cam.transform.position = new Vector3(0f, 0f, -10f);
-		Camera camera = cam.AddComponent<Camera>();
-		camera.orthographic = true;
+		Camera camera = cam.AddComponent<Camera>();	// orthographic
 		camera.orthographicSize = 480f;
 
 		GameObject go = new GameObject("SideSwype");

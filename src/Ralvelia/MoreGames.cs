@@ -5,7 +5,7 @@ namespace Ralvelia
 {
 	// The maker's other games and news, downloaded with WWW from the server at server_url:
 	//   gamelist.txt  one game a line: id|name|genre|link|new or soon (blank: neither); '#' lines are comments
-	//   news.txt      the news text (empty: none)
+	//   news.txt      the news text (empty: none); '#' lines are comments
 	// The list leaves out this game's own id. Games seen and news shown are kept in the prefs.
 	public static class MoreGames
 	{
@@ -51,7 +51,14 @@ namespace Ralvelia
 		public static void CheckNewsWWW()
 		{
 			if (news_www == null || !news_www.isDone) return;
-			if (news_www.error == null) news = news_www.text.Trim();
+			if (news_www.error == null)
+			{
+				foreach (string line in news_www.text.Split('\n'))
+				{
+					if (!line.StartsWith("#")) news += line + "\n";
+				}
+				news = news.Trim();
+			}
 			news_www = null;
 		}
 

@@ -89,8 +89,9 @@ namespace Ralvelia
 		public const int ACH_SWIPE_START = 1, ACH_CLOSE_CALL = 4, ACH_SCORE_5000 = 5, ACH_SCORE_1000 = 6,
 			ACH_BIG_MATCH_START = 7, ACH_LARGE_MATCH = 8, ACH_BIG_MATCH = 9;
 
-		// Cell.special of a spawned block
-		public const int SPAWN_NORMAL = 0, SPAWN_CROSS = 4, SPAWN_BOMB = 5;
+		// Cell.special of a spawned block: the line length it needs (4 leaves the blast block, 5 the colour bomb);
+		// the spawn step makes SPAWN_BOMB on the common numbered branch (spawn4) and SPAWN_CROSS on the rare one (spawn5)
+		public const int SPAWN_NORMAL = 0, SPAWN_CROSS = 5, SPAWN_BOMB = 4;
 
 		public const int PAUSE_STATE_OPENING = 0, PAUSE_STATE_MENU = 1, PAUSE_STATE_CLOSING = 2,
 			PAUSE_STATE_CLEANUP = 3, PAUSE_STATE_DESTROY = 4;

@@ -186,12 +186,13 @@ public class Player
 			switch (args[i])
 			{
 				case "--editor": editor = true; break;
-				case "--seed": seed = int.Parse(args[++i]); break;
+				case "--seed": int n; if (!int.TryParse(args[++i], out n)) goto default; seed = n; break;
 				case "--data": data = args[++i]; break;
 				case "--server": server = args[++i]; break;
-				case "--platform": platform = (RuntimePlatform)Enum.Parse(typeof(RuntimePlatform), args[++i], true); break;
+				case "--platform": if (!Enum.TryParse(args[++i], true, out platform)) goto default; break;
 				default:
-					Console.Error.WriteLine("usage: UnityPlayer [--editor] [--seed N] [--data DIR] [--server URL] [--platform NAME]");
+					Console.Error.WriteLine("usage: UnityPlayer [--editor] [--seed N] [--data DIR] [--server URL] [--platform "
+						+ string.Join("|", Enum.GetNames(typeof(RuntimePlatform))) + "]");
 					return 2;
 			}
 		}

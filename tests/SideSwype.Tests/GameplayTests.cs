@@ -155,6 +155,16 @@ public class SpecialBlockTests
 		s.game.difficulty = 100;
 		Play.SwipeRight(s);
 		Assert.Equal(5, RGame.GRID_SPAWNS);
+		// a numbered spawn is a 4-block, and every few numbered spawns (spawn5) a 5-block
+		Board.Clear(s.game);
+		s.game.spawn4 = 1;
+		s.game.spawn5 = 2;
+		Play.SwipeRight(s);
+		Assert.Equal(new[] { 1, 0 }, new[] { Board.Special(s.game, 4), Board.Special(s.game, 5) });
+		Board.Clear(s.game);
+		s.game.spawn4 = 1;
+		Play.SwipeRight(s);
+		Assert.Equal(new[] { 0, 1 }, new[] { Board.Special(s.game, 4), Board.Special(s.game, 5) });
 	}
 }
 

@@ -62,6 +62,13 @@ public static class Board
 		g.grid.cells[4, 4].type = CellType.EMPTY;
 	}
 
+	public static int Special(RGame g, int special)
+	{
+		int n = 0;
+		foreach (Cell cell in g.grid.cells) if (cell.type == CellType.NORMAL && cell.special == special) n++;
+		return n;
+	}
+
 	public static int Count(RGame g, CellType t)
 	{
 		int n = 0;

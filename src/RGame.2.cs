@@ -10,7 +10,7 @@ namespace Ralvelia
 			position.x = position.x - middle_w * 0.5f;
 			position.y = position.y - middle_h * 0.5f;
 
-			if (quadIndex < numTotalQuads - 2)
+			if (quadIndex < numTotalQuads - 8)
 			{
 				int i = quadIndex*4;
 				vertices[i].x = position.x - w; vertices[i+1].x = position.x - w; vertices[i+2].x = position.x; vertices[i+3].x = position.x;

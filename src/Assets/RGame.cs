@@ -16,7 +16,7 @@ namespace Ralvelia
 			position.x -= middle_w*.5f;
 			position.y -= middle_h*.5f;
 	
-			if(quadIndex < numTotalQuads-2)
+			if(quadIndex < numTotalQuads-7)
 			{
 				int i = quadIndex * 4;
 	

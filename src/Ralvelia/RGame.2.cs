@@ -540,6 +540,7 @@ namespace Ralvelia
                 music_fade_out = false;
                 music_fade_amt = 1f;
                 music_cur_track = music_next_track;
+                music_next_track = -1;
                 audio.PlayMusic(music_cur_track, false);
             }
         }

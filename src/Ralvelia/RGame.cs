@@ -196,7 +196,7 @@ public partial class RGame
 		float r2 = radius + thickness;
 		
 		a2 = rotation - segments * 0.19634955f;
-		if (segments < 16)
+		if (segments < 16 && pinch > 0.0f)
 			pch = 0.0f;
 		else
 			pch = 1.0f;
@@ -629,15 +629,15 @@ public partial class RGame
 		
 		if (h_flip)
 		{
-			vertices[v+3].x = position.x - ct*s2.x - st*s1.y;
-			vertices[v+2].x = position.x - ct*s2.x + st*s2.y;
-			vertices[v+1].x = position.x + ct*s1.x + st*s2.y;
-			vertices[v+0].x = position.x + ct*s1.x - st*s1.y;
+			vertices[v+0].x = position.x - ct*s2.x - st*s1.y;
+			vertices[v+1].x = position.x - ct*s2.x + st*s2.y;
+			vertices[v+2].x = position.x + ct*s1.x + st*s2.y;
+			vertices[v+3].x = position.x + ct*s1.x - st*s1.y;
 			
-			vertices[v+3].y = -position.y - ct*s1.y + st*s2.x;
-			vertices[v+2].y = -position.y + ct*s2.y + st*s2.x;
-			vertices[v+1].y = -position.y + ct*s2.y - st*s1.x;
-			vertices[v+0].y = -position.y - ct*s1.y - st*s1.x;
+			vertices[v+0].y = -position.y - ct*s1.y + st*s2.x;
+			vertices[v+1].y = -position.y + ct*s2.y + st*s2.x;
+			vertices[v+2].y = -position.y + ct*s2.y - st*s1.x;
+			vertices[v+3].y = -position.y - ct*s1.y - st*s1.x;
 			
 			UVs[v+2].x = cur_atlas.left_top[tex_index].x;
 			UVs[v+3].x = cur_atlas.left_top[tex_index].x;

@@ -58,6 +58,10 @@ public class MenuTests
 		s.Tap(270, 356);	// OFF -> LOW plays again
 		Assert.True(music.isPlaying);
 		Assert.Equal(0.2f, UnityAudioLayer.MUSIC_VOLUME_MODIFIER);
+
+		s.game.audio.UpdateCamera(new Vector2(float.NaN, 0f));	// a bad camera position is skipped, the next one taken
+		s.game.audio.UpdateCamera(new Vector2(10f, 20f));
+		Assert.Equal(new Vector3(10f, -20f, 0f), s.game.audio.camera_pos);
 	}
 
 	[Fact]
@@ -70,6 +74,9 @@ public class MenuTests
 		Assert.Equal((int)MusicClip.ICE, s.game.audio.current_track);
 		s.Tap(198, 446);
 		Assert.Equal((int)MusicClip.FIRE, s.game.audio.current_track);
+		s.game.MusicFadeOut();	// with nothing queued the music fades out and stays silent
+		s.player.Wait(1f);
+		Assert.Equal(0f, s.game.music_fade_amt);
 
 		Color light = s.game.game_manager.main_camera.camera.backgroundColor;
 		s.Tap(342, 671);

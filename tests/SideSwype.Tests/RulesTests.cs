@@ -103,4 +103,38 @@ public class RulesTests
 		for (int i = 0; i < 60; i++) m.Update(true);
 		Assert.False(m.TypeExists(UIElementType.POPUP_SCORE));
 	}
+
+	[Fact]
+	public void AFrameThatDoesNotFitTheQuadBufferIsSkippedWhole()
+	{
+		RGame g = Game();
+		Color c = new Color(1f, 1f, 1f, 1f);
+		g.StartDrawing(g.url[0]);
+		g.quadIndex = g.numTotalQuads - 8;	// room for eight quads
+		g.DrawFrameFullCenter(Vector2.zero, 10f, 10f, 100f, 100f, c, 50);	// needs nine
+		Assert.Equal(g.numTotalQuads - 8, g.quadIndex);
+		g.DrawFrameEmptyCenter(Vector2.zero, 10f, 10f, 100f, 100f, c, 48);	// needs eight
+		Assert.Equal(g.numTotalQuads, g.quadIndex);
+		g.quadIndex = g.numTotalQuads - 3;
+		g.DrawFrameEmptyCenter(Vector2.zero, 10f, 10f, 100f, 100f, c, 48);
+		Assert.Equal(g.numTotalQuads - 3, g.quadIndex);
+	}
+
+	[Fact]
+	public void AnUnpinchedRingArcIsOpaqueAndAFlippedQuadIsMirrored()
+	{
+		RGame g = Game();
+		Color c = new Color(1f, 1f, 1f, 1f);
+		g.StartDrawing(g.url[0]);
+		g.DrawRingArc(Vector2.zero, 0f, 100f, 5f, 0f, 8, c, c, 50);
+		Assert.Equal(16, g.quadIndex);
+		for (int i = 0; i < 16 * 4; i++) Assert.Equal(1f, g.colors[i].a);
+
+		g.DrawQuadWithPivot(Vector2.zero, Vector2.one * 10f, Vector2.zero, 0f, c, 50, true, false);
+		int v = 16 * 4;	// the left edge, in the unflipped order, takes the sprite's right edge
+		Assert.Equal(-10f, g.vertices[v].x);
+		Assert.Equal(10f, g.vertices[v + 1].y);
+		Assert.Equal(g.cur_atlas.right_bottom[50].x, g.UVs[v].x);
+		Assert.Equal(g.cur_atlas.left_top[50].x, g.UVs[v + 3].x);
+	}
 }

@@ -95,7 +95,7 @@ namespace Ralvelia {
 		                sub_state = GameplayState.DROP_BLOCKS;
 		                swipe_dir = 0;
                         moves++;
-                        sound_swype = audio.PlayCue(RUI.CUE_ID_SWIPE,1.0f,0.5f + swipe_dir * 0.1f);
+                        sound_swype = audio.PlayCue(RUI.CUE_ID_SWIPE,1.0f,0.5f + drop_dir * 0.1f);
                     }
 
 		            if (Application.isEditor) {
@@ -231,6 +231,7 @@ namespace Ralvelia {
                         else {
 		                    sub_state = GameplayState.SPAWN_BLOCKS;
 		                }
+		                state_timer = 0;
 		            }
 		            grid.Update();
 		            break;

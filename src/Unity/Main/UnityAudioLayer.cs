@@ -70,8 +70,8 @@ public class UnityAudioLayer : MonoBehaviour {
 
 	public void UpdateCamera(Vector2 v) {
 		if(
-			float.IsNaN(camera_pos.x) ||
-			float.IsNaN(camera_pos.y)
+			float.IsNaN(v.x) ||
+			float.IsNaN(v.y)
 		) {
 			return;
 		}
@@ -289,7 +289,7 @@ public class UnityAudioLayer : MonoBehaviour {
 	}
 
 	public void UnPauseMusic() {
-		if(music_source != null) {
+		if(music_source != null && music_enabled) {
 			if(!music_source.isPlaying) {
 				music_source.Play();
 			}

@@ -627,18 +627,18 @@ public partial class RGame
 		
 		int v = quadIndex*4;
 		
+		vertices[v+0].x = position.x - ct*s2.x - st*s1.y;
+		vertices[v+1].x = position.x - ct*s2.x + st*s2.y;
+		vertices[v+2].x = position.x + ct*s1.x + st*s2.y;
+		vertices[v+3].x = position.x + ct*s1.x - st*s1.y;
+		
+		vertices[v+0].y = -position.y - ct*s1.y + st*s2.x;
+		vertices[v+1].y = -position.y + ct*s2.y + st*s2.x;
+		vertices[v+2].y = -position.y + ct*s2.y - st*s1.x;
+		vertices[v+3].y = -position.y - ct*s1.y - st*s1.x;
+		
 		if (h_flip)
 		{
-			vertices[v+0].x = position.x - ct*s2.x - st*s1.y;
-			vertices[v+1].x = position.x - ct*s2.x + st*s2.y;
-			vertices[v+2].x = position.x + ct*s1.x + st*s2.y;
-			vertices[v+3].x = position.x + ct*s1.x - st*s1.y;
-			
-			vertices[v+0].y = -position.y - ct*s1.y + st*s2.x;
-			vertices[v+1].y = -position.y + ct*s2.y + st*s2.x;
-			vertices[v+2].y = -position.y + ct*s2.y - st*s1.x;
-			vertices[v+3].y = -position.y - ct*s1.y - st*s1.x;
-			
 			UVs[v+2].x = cur_atlas.left_top[tex_index].x;
 			UVs[v+3].x = cur_atlas.left_top[tex_index].x;
 			UVs[v+0].x = cur_atlas.right_bottom[tex_index].x;
@@ -646,16 +646,6 @@ public partial class RGame
 		}
 		else
 		{
-			vertices[v+0].x = position.x - ct*s2.x - st*s1.y;
-			vertices[v+1].x = position.x - ct*s2.x + st*s2.y;
-			vertices[v+2].x = position.x + ct*s1.x + st*s2.y;
-			vertices[v+3].x = position.x + ct*s1.x - st*s1.y;
-			
-			vertices[v+0].y = -position.y - ct*s1.y + st*s2.x;
-			vertices[v+1].y = -position.y + ct*s2.y + st*s2.x;
-			vertices[v+2].y = -position.y + ct*s2.y - st*s1.x;
-			vertices[v+3].y = -position.y - ct*s1.y - st*s1.x;
-			
 			UVs[v+0].x = cur_atlas.left_top[tex_index].x;
 			UVs[v+1].x = cur_atlas.left_top[tex_index].x;
 			UVs[v+2].x = cur_atlas.right_bottom[tex_index].x;

@@ -89,7 +89,7 @@ namespace Ralvelia {
 		}
 
 		public bool CellOccupied( int c, int r ) {
-			if ( cells[c,r].type != CellType.NONE ) return true;
+			if ( cells[c,r].type != CellType.EMPTY ) return true;
 			return false;
 		}
 
@@ -111,7 +111,7 @@ namespace Ralvelia {
 			bool wtf = false;
 			for ( int r=0; r<MAX_ROWS; r++ ) {
 				for ( int c=0; c<MAX_COLUMNS; c++ ) {
-					if ( cells[c,r].type != CellType.NONE && cells[c,r].post_destroy ) {
+					if ( cells[c,r].type != CellType.EMPTY && cells[c,r].post_destroy ) {
 						cells[c,r].Destroy(false,true);
 						wtf = true;
 					}
@@ -176,7 +176,7 @@ namespace Ralvelia {
 
 
 		public void SpawnSpecialBlock( int c, int r, bool bomb ) {
-			CellType ct = bomb ? CellType.BOMB : CellType.DOUBLE;
+			CellType ct = bomb ? CellType.BOMB : CellType.CROSS;
 			AddNewBlock( c, r, 0, cells[c,r].c_idx, ct );
 		}
 
@@ -196,7 +196,7 @@ namespace Ralvelia {
 			empty_cells = 0;
 			for ( int tr=0; tr<MAX_ROWS; tr++ ) {
 				for ( int tc=0; tc<MAX_COLUMNS; tc++ ) {
-					if ( cells[tc,tr].type == CellType.NONE ) empty_cells++;
+					if ( cells[tc,tr].type == CellType.EMPTY ) empty_cells++;
 				}
 			}
 			if ( empty_cells > 0 ) {
@@ -205,7 +205,7 @@ namespace Ralvelia {
 
 				for ( int tc=0; tc<MAX_COLUMNS; tc++ ) {
 					for ( int tr=0; tr<MAX_ROWS; tr++ ) {
-						if ( cells[tc,tr].type == CellType.NONE ) {
+						if ( cells[tc,tr].type == CellType.EMPTY ) {
 							if ( e_idx == empty_cells ) {
 								c = tc;
 								r = tr;
@@ -228,7 +228,7 @@ namespace Ralvelia {
 
 		public void DropBlocksDown( int col ) {
 			for ( int row=0; row<MAX_ROWS-1; row++ ) {
-				if ( cells[col,row].type == CellType.NONE && cells[col,row+1].type != CellType.NONE ) {
+				if ( cells[col,row].type == CellType.EMPTY && cells[col,row+1].type != CellType.EMPTY ) {
 					cells[col,row].Copy( cells[col,row+1] );
 					cells[col,row].Move();
 					cells[col,row+1].Destroy();
@@ -237,7 +237,7 @@ namespace Ralvelia {
 		}
 		public void DropBlocksUp( int col ) {
 			for ( int row=MAX_ROWS-1; row>0; row-- ) {
-				if ( cells[col,row].type == CellType.NONE && cells[col,row-1].type != CellType.NONE ) {
+				if ( cells[col,row].type == CellType.EMPTY && cells[col,row-1].type != CellType.EMPTY ) {
 					cells[col,row].Copy( cells[col,row-1] );
 					cells[col,row].Move();
 					cells[col,row-1].Destroy();
@@ -246,7 +246,7 @@ namespace Ralvelia {
 		}
 		public void DropBlocksLeft( int row ) {
 			for ( int col=0; col<MAX_COLUMNS-1; col++ ) {
-				if ( cells[col,row].type == CellType.NONE && cells[col+1,row].type != CellType.NONE ) {
+				if ( cells[col,row].type == CellType.EMPTY && cells[col+1,row].type != CellType.EMPTY ) {
 					cells[col,row].Copy( cells[col+1,row] );
 					cells[col,row].Move();
 					cells[col+1,row].Destroy();
@@ -255,7 +255,7 @@ namespace Ralvelia {
 		}
 		public void DropBlocksRight( int row ) {
 			for ( int col=MAX_COLUMNS-1; col>0; col-- ) {
-				if ( cells[col,row].type == CellType.NONE && cells[col-1,row].type != CellType.NONE ) {
+				if ( cells[col,row].type == CellType.EMPTY && cells[col-1,row].type != CellType.EMPTY ) {
 					cells[col,row].Copy( cells[col-1,row] );
 					cells[col,row].Move();
 					cells[col-1,row].Destroy();
@@ -266,7 +266,7 @@ namespace Ralvelia {
 
 		public bool CannotDrop( int col ) {
 			for ( int row=0; row<MAX_ROWS; row++ ) {
-				if ( cells[col,row].type == CellType.NONE ) return false;
+				if ( cells[col,row].type == CellType.EMPTY ) return false;
 			}
 			return true;
 		}
@@ -295,7 +295,7 @@ namespace Ralvelia {
 			live_cells = 0;
 			for ( int r=0; r<MAX_ROWS; r++ ) {
 				for ( int c=0; c<MAX_COLUMNS; c++ ) {
-					if ( cells[c,r].type != CellType.NONE ) live_cells++;
+					if ( cells[c,r].type != CellType.EMPTY ) live_cells++;
 				}
 			}
 			return live_cells;
@@ -336,10 +336,10 @@ namespace Ralvelia {
 
 		public void DestroyAllMatchedCellsDir( int n ) {
 			switch ( game.drop_dir ) {
-				case RGame.UP: DestroyAllMatchedCellsRow(5-n-1); break;
-				case RGame.DOWN: DestroyAllMatchedCellsRow(n); break;
-				case RGame.LEFT: DestroyAllMatchedCellsCol(n); break;
-				case RGame.RIGHT: DestroyAllMatchedCellsCol(5-n-1); break;
+				case RUI.DIR_UP: DestroyAllMatchedCellsRow(5-n-1); break;
+				case RUI.DIR_DOWN: DestroyAllMatchedCellsRow(n); break;
+				case RUI.DIR_LEFT: DestroyAllMatchedCellsCol(n); break;
+				case RUI.DIR_RIGHT: DestroyAllMatchedCellsCol(5-n-1); break;
 			}
 		}
 
@@ -378,7 +378,7 @@ namespace Ralvelia {
 		public void DestroyColorPost( int idx ) {
 			for ( int r=0; r<MAX_ROWS; r++ ) {
 				for ( int c=0; c<MAX_COLUMNS; c++ ) {
-					if ( cells[c,r].c_idx == idx && cells[c,r].type != CellType.NONE ) {
+					if ( cells[c,r].c_idx == idx && cells[c,r].type != CellType.EMPTY ) {
 						MarkForPostDestroy( c, r, true );
 					}
 				}
@@ -387,7 +387,7 @@ namespace Ralvelia {
 
 
 		public void DestroyDirect( int c, int r ) {
-			if ( cells[c,r].type != CellType.NONE ) cells[c,r].Destroy(false);
+			if ( cells[c,r].type != CellType.EMPTY ) cells[c,r].Destroy(false);
 		}
 
 
@@ -405,27 +405,27 @@ namespace Ralvelia {
 			bool no_blocks = false;
 
 			for ( int c=col+1; c<MAX_COLUMNS; c++ ) {
-				if ( cells[c,row].type == CellType.NONE ) no_blocks = true;
+				if ( cells[c,row].type == CellType.EMPTY ) no_blocks = true;
 			}
-			if ( no_blocks ) cells[col,row].moveable_directions += RGame.RIGHT;
+			if ( no_blocks ) cells[col,row].moveable_directions += RUI.DIR_RIGHT;
 
 			no_blocks = false;
 			for ( int c=col-1; c>=0; c-- ) {
-				if ( cells[c,row].type == CellType.NONE ) no_blocks = true;
+				if ( cells[c,row].type == CellType.EMPTY ) no_blocks = true;
 			}
-			if ( no_blocks ) cells[col,row].moveable_directions += RGame.LEFT;
+			if ( no_blocks ) cells[col,row].moveable_directions += RUI.DIR_LEFT;
 
 			no_blocks = false;
 			for ( int r=row+1; r<MAX_ROWS; r++ ) {
-				if ( cells[col,r].type == CellType.NONE ) no_blocks = true;
+				if ( cells[col,r].type == CellType.EMPTY ) no_blocks = true;
 			}
-			if ( no_blocks ) cells[col,row].moveable_directions += RGame.UP;
+			if ( no_blocks ) cells[col,row].moveable_directions += RUI.DIR_UP;
 
 			no_blocks = false;
 			for ( int r=row-1; r>=0; r-- ) {
-				if ( cells[col,r].type == CellType.NONE ) no_blocks = true;
+				if ( cells[col,r].type == CellType.EMPTY ) no_blocks = true;
 			}
-			if ( no_blocks ) cells[col,row].moveable_directions += RGame.DOWN;
+			if ( no_blocks ) cells[col,row].moveable_directions += RUI.DIR_DOWN;
 		}
 
 
@@ -433,7 +433,7 @@ namespace Ralvelia {
 			int count = 0;
 			for ( int r=0; r<MAX_ROWS; r++ ) {
 				for ( int c=0; c<MAX_COLUMNS; c++ ) {
-					if ( cells[c,r].type != CellType.NONE && cells[c,r].matched ) count++;
+					if ( cells[c,r].type != CellType.EMPTY && cells[c,r].matched ) count++;
 				}
 			}
 			return count;
@@ -446,7 +446,7 @@ namespace Ralvelia {
 				game.grid_expand[col,r] += 0.65f;
 			}
 			for ( int r=0; r<MAX_ROWS-2; r++ ) {
-				if ( cells[col,r].type != CellType.NONE ) {
+				if ( cells[col,r].type != CellType.EMPTY ) {
 					if ( Match3UpDown(col,r) ) combine++;
 				}
 			}
@@ -468,7 +468,7 @@ namespace Ralvelia {
 				game.grid_expand[c,row] += 0.65f;
 			}
 			for ( int c=0; c<MAX_COLUMNS-2; c++ ) {
-				if ( cells[c,row].type != CellType.NONE ) {
+				if ( cells[c,row].type != CellType.EMPTY ) {
 					if ( Match3Across(c,row) ) combine++;
 				}
 			}
@@ -488,13 +488,13 @@ namespace Ralvelia {
 			MarkAllCellsNotMatched();
 			for ( int c=0; c<MAX_COLUMNS-2; c++ ) {
 				for ( int r=0; r<MAX_ROWS; r++ ) {
-					if ( cells[c,r].type != CellType.NONE ) Match3Across( c, r );
+					if ( cells[c,r].type != CellType.EMPTY ) Match3Across( c, r );
 				}
 			}
 
 			for ( int c=0; c<MAX_COLUMNS; c++ ) {
 				for ( int r=0; r<MAX_ROWS-2; r++ ) {
-					if ( cells[c,r].type != CellType.NONE ) Match3UpDown( c, r );
+					if ( cells[c,r].type != CellType.EMPTY ) Match3UpDown( c, r );
 				}
 			}
 
@@ -505,8 +505,8 @@ namespace Ralvelia {
 			int count = 0;
 			int c_idx = cells[col,row].c_idx;
 
-			if ( cells[col+1,row].c_idx == c_idx && cells[col+1,row].type != CellType.NONE ) count++;
-			if ( cells[col+2,row].c_idx == c_idx && cells[col+2,row].type != CellType.NONE ) count++;
+			if ( cells[col+1,row].c_idx == c_idx && cells[col+1,row].type != CellType.EMPTY ) count++;
+			if ( cells[col+2,row].c_idx == c_idx && cells[col+2,row].type != CellType.EMPTY ) count++;
 
 			if ( count == 2 ) {
 				cells[col,row].matched = true;
@@ -522,8 +522,8 @@ namespace Ralvelia {
 			int count = 0;
 			int c_idx = cells[col,row].c_idx;
 
-			if ( cells[col,row+1].c_idx == c_idx && cells[col,row+1].type != CellType.NONE ) count++;
-			if ( cells[col,row+2].c_idx == c_idx && cells[col,row+2].type != CellType.NONE ) count++;
+			if ( cells[col,row+1].c_idx == c_idx && cells[col,row+1].type != CellType.EMPTY ) count++;
+			if ( cells[col,row+2].c_idx == c_idx && cells[col,row+2].type != CellType.EMPTY ) count++;
 
 			if ( count == 2 ) {
 				cells[col,row].matched = true;

@@ -10,8 +10,6 @@ namespace Ralvelia
         public const float GMGRID_SZ = 90.0f;
         public const float GMGRID_SZD = 44.0f;  
 
-        /* Directions (Grid's names for RUI.DIR_*) */
-        public const int UP = RUI.DIR_UP, DOWN = RUI.DIR_DOWN, LEFT = RUI.DIR_LEFT, RIGHT = RUI.DIR_RIGHT;
 		public const float UIGRID_SZ = 45.0f;
 
         /* Font defines */

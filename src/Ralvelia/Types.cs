@@ -12,8 +12,8 @@ namespace Ralvelia
 
 	public enum EdgeFade { NONE, UP, DOWN, LEFT, RIGHT }
 
-	// EMPTY first: saves store (int)CellType. Grid says NONE for EMPTY and DOUBLE for CROSS.
-	public enum CellType { EMPTY, NORMAL, CROSS, BOMB, NONE = EMPTY, DOUBLE = CROSS }
+	// EMPTY first: saves store (int)CellType.
+	public enum CellType { EMPTY, NORMAL, CROSS, BOMB }
 
 	// What a destroyed 4- or 5-block leaves behind (Grid.SpawnRewardBlock: 1 is the bomb)
 	public enum CELL_REWARD { CROSS, BOMB }

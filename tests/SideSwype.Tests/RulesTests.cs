@@ -59,8 +59,8 @@ public class RulesTests
 		RGame g = Game();
 		Board.AlmostFull(g);
 		g.grid.CalculateAllMoveable();
-		Assert.Equal(RGame.RIGHT, g.grid.cells[3, 4].moveable_directions);
-		Assert.Equal(RGame.UP, g.grid.cells[4, 3].moveable_directions);
+		Assert.Equal(RUI.DIR_RIGHT, g.grid.cells[3, 4].moveable_directions);
+		Assert.Equal(RUI.DIR_UP, g.grid.cells[4, 3].moveable_directions);
 		Assert.Equal(0, g.grid.cells[0, 0].moveable_directions);
 		Assert.True(g.grid.SpawnRandomBlock(RUI.SPAWN_NORMAL, 0));
 		Assert.Equal(CellType.NORMAL, g.grid.cells[4, 4].type);

@@ -10,8 +10,8 @@ namespace Ralvelia{
     public long[] achieve_value;        //Current value of achievements
     public bool[] achieve_complete;     //True if the achievement has been completed
 
-    //Achievement indexes by name (BAD = 0 is the BLOCKS goal)
-    public enum Types { BAD, IDIOT, VSKILLED, VANISHING }
+    //Achievement indexes by name
+    public enum Types { BLOCKS, SWYPES, FOUR_BLOCKS, FIVE_BLOCKS }
 
     //Game data
     RGame game;

@@ -108,16 +108,16 @@ namespace Ralvelia {
 		}
 
 		public bool DestroyPost() {
-			bool wtf = false;
+			bool destroyed_any = false;
 			for ( int r=0; r<MAX_ROWS; r++ ) {
 				for ( int c=0; c<MAX_COLUMNS; c++ ) {
 					if ( cells[c,r].type != CellType.EMPTY && cells[c,r].post_destroy ) {
 						cells[c,r].Destroy(false,true);
-						wtf = true;
+						destroyed_any = true;
 					}
 				}
 			}
-			return wtf;
+			return destroyed_any;
 		}
 
 		public void DropBlocksDown() {
@@ -312,7 +312,7 @@ namespace Ralvelia {
 			}
 		}
 
-		public void MarkAllCellsNotMatched2() {
+		public void ClearRewardCells() {
 			reward_count = 0;
 			for ( int r=0; r<MAX_ROWS; r++ ) {
 				for ( int c=0; c<MAX_COLUMNS; c++ ) {

@@ -109,51 +109,51 @@ namespace Ralvelia
 
 		public void DrawArc(Vector2 position, float radius, float a1, float a2, float thickness, Color c, int tex_index)
 		{
-			float a;
-			float b;
-			float f, g;
-			float h, i;
-			bool Completed = false;
-			int j;
-			float m = radius - thickness;
-			float q = radius + thickness;
+			float seg_a1;
+			float seg_a2;
+			float st, st2;
+			float ct, ct2;
+			bool completed = false;
+			int v;
+			float r1 = radius - thickness;
+			float r2 = radius + thickness;
 			
-			b = a1;
-			g = Mathf.Sin(b);
-			i = Mathf.Cos(b);
+			seg_a2 = a1;
+			st2 = Mathf.Sin(seg_a2);
+			ct2 = Mathf.Cos(seg_a2);
 
 			if (quadIndex >= numTotalQuads - 20) { return; }
 
 			do
 			{
-				a = b;
-				b = a + ARC_SEGMENT;
-				if (b >= a2)
+				seg_a1 = seg_a2;
+				seg_a2 = seg_a1 + ARC_SEGMENT;
+				if (seg_a2 >= a2)
 				{
-					b = a2;
-					Completed = true;
+					seg_a2 = a2;
+					completed = true;
 				}
-				f = g;
-				h = i;
-				g = Mathf.Sin(b);
-				i = Mathf.Cos(b);
-				j = quadIndex*4;
-				vertices[j + 3].x = position.x + f * q;    vertices[j + 3].y = -position.y + h * q;
-				vertices[j + 2].x = position.x + f * m;    vertices[j + 2].y = -position.y + h * m;
-				vertices[j + 1].x = position.x + g * m;    vertices[j + 1].y = -position.y + i * m;
-				vertices[j + 0].x = position.x + g * q;    vertices[j + 0].y = -position.y + i * q;
-				vertices[j].z = vertices[j+1].z = vertices[j+2].z = vertices[j+3].z = z_offset;
-				colors[j] = colors[j+1] = colors[j+2] = colors[j+3] = c;
-				UVs[j + 0].x = cur_atlas.left_top[tex_index].x;
-				UVs[j + 1].x = cur_atlas.left_top[tex_index].x;
-				UVs[j + 2].x = cur_atlas.right_bottom[tex_index].x;
-				UVs[j + 3].x = cur_atlas.right_bottom[tex_index].x;
-				UVs[j + 2].y = cur_atlas.left_top[tex_index].y;
-				UVs[j + 3].y = cur_atlas.right_bottom[tex_index].y;
-				UVs[j + 0].y = cur_atlas.right_bottom[tex_index].y;
-				UVs[j + 1].y = cur_atlas.left_top[tex_index].y;
+				st = st2;
+				ct = ct2;
+				st2 = Mathf.Sin(seg_a2);
+				ct2 = Mathf.Cos(seg_a2);
+				v = quadIndex*4;
+				vertices[v + 3].x = position.x + st * r2;    vertices[v + 3].y = -position.y + ct * r2;
+				vertices[v + 2].x = position.x + st * r1;    vertices[v + 2].y = -position.y + ct * r1;
+				vertices[v + 1].x = position.x + st2 * r1;    vertices[v + 1].y = -position.y + ct2 * r1;
+				vertices[v + 0].x = position.x + st2 * r2;    vertices[v + 0].y = -position.y + ct2 * r2;
+				vertices[v].z = vertices[v+1].z = vertices[v+2].z = vertices[v+3].z = z_offset;
+				colors[v] = colors[v+1] = colors[v+2] = colors[v+3] = c;
+				UVs[v + 0].x = cur_atlas.left_top[tex_index].x;
+				UVs[v + 1].x = cur_atlas.left_top[tex_index].x;
+				UVs[v + 2].x = cur_atlas.right_bottom[tex_index].x;
+				UVs[v + 3].x = cur_atlas.right_bottom[tex_index].x;
+				UVs[v + 2].y = cur_atlas.left_top[tex_index].y;
+				UVs[v + 3].y = cur_atlas.right_bottom[tex_index].y;
+				UVs[v + 0].y = cur_atlas.right_bottom[tex_index].y;
+				UVs[v + 1].y = cur_atlas.left_top[tex_index].y;
 				quadIndex++;
-			} while (!Completed);
+			} while (!completed);
 		}
 
 		public void DrawRingBox(Vector2 position, float w, float h, float thickness, Color c, float a, int tex_index = 50)
@@ -205,17 +205,17 @@ namespace Ralvelia
 
 		public void DrawArc360Inverted(Vector2 position, float radius, float thickness, Color c, int tex_index)
 		{
-			float a;
-			float b;
-			float f, g;
-			float h, i;
-			int j;
-			float m = radius - thickness;
-			float q = radius + thickness;
+			float a1;
+			float a2;
+			float st, st2;
+			float ct, ct2;
+			int v;
+			float r1 = radius - thickness;
+			float r2 = radius + thickness;
 			
-			b = 0.0f;
-			g = Mathf.Sin(b);
-			i = Mathf.Cos(b);
+			a2 = 0.0f;
+			st2 = Mathf.Sin(a2);
+			ct2 = Mathf.Cos(a2);
 			
 			if (quadIndex >= numTotalQuads - ARC360_SEGMENTS) { return; }
 
@@ -223,23 +223,23 @@ namespace Ralvelia
 
 			for (int k = 0; k < ARC360_SEGMENTS; k++)
 			{
-				a = b;
-				f = g;
-				h = i;
-				b = (k+1) * (Mathf.PI / 16.0f);
-				g = Mathf.Sin(b);
-				i = Mathf.Cos(b);
-				j = quadIndex*4;
-				vertices[j + 3].x = position.x + f * q;    vertices[j + 3].y = -position.y + h * q;
-				vertices[j + 2].x = position.x + f * m;    vertices[j + 2].y = -position.y + h * m;
-				vertices[j + 1].x = position.x + g * m;    vertices[j + 1].y = -position.y + i * m;
-				vertices[j + 0].x = position.x + g * q;    vertices[j + 0].y = -position.y + i * q;
-				vertices[j].z = vertices[j+1].z = vertices[j+2].z = vertices[j+3].z = z_offset;
-				colors[j] = colors[j+1] = colors[j+2] = colors[j+3] = c;
-				UVs[j].x = UVs[j + 1].x = UVs[j + 2].x = UVs[j + 3].x = ux;
-				UVs[j].y = cur_atlas.left_top[tex_index].y;
-				UVs[j + 1].y = UVs[j + 2 ].y = cur_atlas.right_bottom[tex_index].y;
-				UVs[j + 3].y = cur_atlas.left_top[tex_index].y;
+				a1 = a2;
+				st = st2;
+				ct = ct2;
+				a2 = (k+1) * (Mathf.PI / 16.0f);
+				st2 = Mathf.Sin(a2);
+				ct2 = Mathf.Cos(a2);
+				v = quadIndex*4;
+				vertices[v + 3].x = position.x + st * r2;    vertices[v + 3].y = -position.y + ct * r2;
+				vertices[v + 2].x = position.x + st * r1;    vertices[v + 2].y = -position.y + ct * r1;
+				vertices[v + 1].x = position.x + st2 * r1;    vertices[v + 1].y = -position.y + ct2 * r1;
+				vertices[v + 0].x = position.x + st2 * r2;    vertices[v + 0].y = -position.y + ct2 * r2;
+				vertices[v].z = vertices[v+1].z = vertices[v+2].z = vertices[v+3].z = z_offset;
+				colors[v] = colors[v+1] = colors[v+2] = colors[v+3] = c;
+				UVs[v].x = UVs[v + 1].x = UVs[v + 2].x = UVs[v + 3].x = ux;
+				UVs[v].y = cur_atlas.left_top[tex_index].y;
+				UVs[v + 1].y = UVs[v + 2 ].y = cur_atlas.right_bottom[tex_index].y;
+				UVs[v + 3].y = cur_atlas.left_top[tex_index].y;
 				quadIndex++;				
 			}
 		}

@@ -104,11 +104,11 @@ namespace Ralvelia {
 		                    sub_state = GameplayState.SPAWN_BLOCKS;
 		                }
 		                if (Input.GetKeyDown(KeyCode.X)) {
-		                    grid.SpawnRandomBlock(RUI.SPAWN_CROSS, 0);
-		                    grid.SpawnRandomBlock(RUI.SPAWN_CROSS, 0);
-		                    grid.SpawnRandomBlock(RUI.SPAWN_CROSS, 0);
-		                    grid.SpawnRandomBlock(RUI.SPAWN_CROSS, 0);
-		                    grid.SpawnRandomBlock(RUI.SPAWN_CROSS, 0);
+		                    grid.SpawnRandomBlock(RUI.SPAWN_FIVE_BLOCK, 0);
+		                    grid.SpawnRandomBlock(RUI.SPAWN_FIVE_BLOCK, 0);
+		                    grid.SpawnRandomBlock(RUI.SPAWN_FIVE_BLOCK, 0);
+		                    grid.SpawnRandomBlock(RUI.SPAWN_FIVE_BLOCK, 0);
+		                    grid.SpawnRandomBlock(RUI.SPAWN_FIVE_BLOCK, 0);
 
                             grid.SpawnRandomBlock(RUI.SPAWN_NORMAL, 0);
 		                    grid.SpawnRandomBlock(RUI.SPAWN_NORMAL, 0);
@@ -199,15 +199,15 @@ namespace Ralvelia {
 										blocks_bonus.ToString(),
 		                                combos.ToString());
                                 if (move_score >= 75) {
-		                            achievements.AchieveAdd(RUI.ACH_BIG_MATCH);
+		                            achievements.AchieveAdd(RUI.ACH_MOVE_75);
                                 }
 								else
 								if (move_score >= 50) {
-		                            achievements.AchieveAdd(RUI.ACH_LARGE_MATCH);
+		                            achievements.AchieveAdd(RUI.ACH_MOVE_50);
                                 }
 								else
 								if (move_score >= 25) {
-		                            achievements.AchieveAdd(RUI.ACH_BIG_MATCH_START);
+		                            achievements.AchieveAdd(RUI.ACH_MOVE_25);
 								}
                                 if (pop_id > -1) {
                                     ui_manager[UIHeader.UH_POP_FOR_SPACE].ui_element[pop_id].death_timer = 2.5f + Mathf.Min(4.5f, move_score * 0.125f);
@@ -247,11 +247,11 @@ namespace Ralvelia {
 		                        spawn4 = DiffSpawn4();
 		                        spawn5--;
 		                        if (spawn5 <= 0) {
-		                            sp = grid.SpawnRandomBlock(RUI.SPAWN_CROSS, next_color[Mathf.Clamp(reward_next, 0, GRID_SPAWNS - 1)]);
+		                            sp = grid.SpawnRandomBlock(RUI.SPAWN_FIVE_BLOCK, next_color[Mathf.Clamp(reward_next, 0, GRID_SPAWNS - 1)]);
 		                            spawn5 = DiffSpawn5();
 		                        }
                                 else {
-		                            sp = grid.SpawnRandomBlock(RUI.SPAWN_BOMB, next_color[Mathf.Clamp(reward_next, 0, GRID_SPAWNS - 1)]);
+		                            sp = grid.SpawnRandomBlock(RUI.SPAWN_FOUR_BLOCK, next_color[Mathf.Clamp(reward_next, 0, GRID_SPAWNS - 1)]);
 		                        }
 		                    }
                             else {
@@ -271,11 +271,11 @@ namespace Ralvelia {
 		                        AddHighScore(score);
 		                        audio.PlayCue(RUI.CUE_ID_GAMEOVER,1.0f,-0.2f);
 		                        if (score >= 2500) {
-                                    achievements.AchieveAdd(RUI.ACH_SCORE_5000);
+                                    achievements.AchieveAdd(RUI.ACH_SCORE_2500);
                                 }
 								else
 								if (score >= 500) {
-                                    achievements.AchieveAdd(RUI.ACH_SCORE_1000);
+                                    achievements.AchieveAdd(RUI.ACH_SCORE_500);
                                 }
 		                    }
                             else {
@@ -285,7 +285,7 @@ namespace Ralvelia {
                         else {
 		                    difficulty++;
 		                    MaybeIncreaseSpawns();
-		                    grid.MarkAllCellsNotMatched2 ( );
+		                    grid.ClearRewardCells ( );
 		                    grid.CalculateAllMoveable ( );
 		                    if ( tutorial_bomb == 1 ) {
 		                    	tutorial_bomb = 2;
@@ -354,7 +354,7 @@ namespace Ralvelia {
 		            state_timer = 0;
 		            break;
 		        case GameplayState.TUTORIAL_FULLSCREEN:
-		            if (state_timer > 0.5f && InputPressComplete(RUI.FINGER_DELAY)) {
+		            if (state_timer > 0.5f && InputPressComplete(RUI.TUTORIAL_BACK_SELECT)) {
 		                ui_manager[UIHeader.UH_POP_FOR_SPACE].DestroyType(UIElementType.POPUP_BONUS);
 		                sub_state = GameplayState.TUTORIAL;
 		            }

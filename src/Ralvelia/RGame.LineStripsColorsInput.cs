@@ -44,139 +44,139 @@ namespace Ralvelia
 
         public void DrawLineStripColorInner(int count, Vector2[] position, Vector2[] corner, Color[] c, Vector2 uv)
         {
-            if (this.quadIndex >= this.numTotalQuads - count)
+            if (quadIndex >= numTotalQuads - count)
             {
                 return;
             }
             for (int i = 0; i < count - 1; i++)
             {
-                int num = this.quadIndex * 4;
-                this.vertices[num + 3].x = position[i].x;
-                this.vertices[num + 3].y = -position[i].y;
-                this.vertices[num + 2].x = position[i].x - corner[i].x;
-                this.vertices[num + 2].y = -position[i].y + corner[i].y;
-                this.vertices[num].x = position[i+1].x;
-                this.vertices[num].y = -position[i+1].y;
-                this.vertices[num + 1].x = position[i+1].x - corner[i+1].x;
-                this.vertices[num + 1].y = -position[i+1].y + corner[i+1].y;
+                int v = quadIndex * 4;
+                vertices[v + 3].x = position[i].x;
+                vertices[v + 3].y = -position[i].y;
+                vertices[v + 2].x = position[i].x - corner[i].x;
+                vertices[v + 2].y = -position[i].y + corner[i].y;
+                vertices[v].x = position[i+1].x;
+                vertices[v].y = -position[i+1].y;
+                vertices[v + 1].x = position[i+1].x - corner[i+1].x;
+                vertices[v + 1].y = -position[i+1].y + corner[i+1].y;
 
-                this.vertices[num + 0].z =
-                this.vertices[num + 1].z =
-                this.vertices[num + 2].z =
-                this.vertices[num + 3].z = this.z_offset;
+                vertices[v + 0].z =
+                vertices[v + 1].z =
+                vertices[v + 2].z =
+                vertices[v + 3].z = z_offset;
 
-                this.colors[num] = c[i+1];
-                this.colors[num + 1] = c[i+1];
-                this.colors[num + 2] = c[i];
-                this.colors[num + 3] = c[i];
-
-                // make the first color "dark"
-                this.colors[num + 1].r *= 0.9f;
-                this.colors[num + 1].g *= 0.9f;
-                this.colors[num + 1].b *= 0.9f;
+                colors[v] = c[i+1];
+                colors[v + 1] = c[i+1];
+                colors[v + 2] = c[i];
+                colors[v + 3] = c[i];
 
                 // make the first color "dark"
-                this.colors[num + 2].r *= 0.9f;
-                this.colors[num + 2].g *= 0.9f;
-                this.colors[num + 2].b *= 0.9f;
+                colors[v + 1].r *= 0.9f;
+                colors[v + 1].g *= 0.9f;
+                colors[v + 1].b *= 0.9f;
 
-                this.UVs[num].x = uv.x;
-                this.UVs[num + 1].x = uv.x;
-                this.UVs[num + 2].x = uv.x;
-                this.UVs[num + 3].x = uv.x;
+                // make the first color "dark"
+                colors[v + 2].r *= 0.9f;
+                colors[v + 2].g *= 0.9f;
+                colors[v + 2].b *= 0.9f;
 
-                this.UVs[num].y = uv.y;
-                this.UVs[num + 1].y = uv.y;
-                this.UVs[num + 2].y = uv.y;
-                this.UVs[num + 3].y = uv.y;
+                UVs[v].x = uv.x;
+                UVs[v + 1].x = uv.x;
+                UVs[v + 2].x = uv.x;
+                UVs[v + 3].x = uv.x;
 
-                this.quadIndex++;
+                UVs[v].y = uv.y;
+                UVs[v + 1].y = uv.y;
+                UVs[v + 2].y = uv.y;
+                UVs[v + 3].y = uv.y;
+
+                quadIndex++;
             }
         }
         public void DrawLineStripColorOuter(int count, Vector2[] position, Vector2[] corner, Color[] c, Vector2 uv)
         {
-            if (this.quadIndex >= this.numTotalQuads - count)
+            if (quadIndex >= numTotalQuads - count)
             {
                 return;
             }
             for (int i = 0; i < count - 1; i++)
             {
-                int num = this.quadIndex * 4;
-                this.vertices[num + 3].x = position[i].x + corner[i].x;
-                this.vertices[num + 3].y = -position[i].y - corner[i].y;
-                this.vertices[num + 2].x = position[i].x;
-                this.vertices[num + 2].y = -position[i].y;
-                this.vertices[num].x = position[i + 1].x + corner[i + 1].x;
-                this.vertices[num].y = -position[i + 1].y - corner[i + 1].y;
-                this.vertices[num + 1].x = position[i + 1].x;
-                this.vertices[num + 1].y = -position[i + 1].y;
+                int v = quadIndex * 4;
+                vertices[v + 3].x = position[i].x + corner[i].x;
+                vertices[v + 3].y = -position[i].y - corner[i].y;
+                vertices[v + 2].x = position[i].x;
+                vertices[v + 2].y = -position[i].y;
+                vertices[v].x = position[i + 1].x + corner[i + 1].x;
+                vertices[v].y = -position[i + 1].y - corner[i + 1].y;
+                vertices[v + 1].x = position[i + 1].x;
+                vertices[v + 1].y = -position[i + 1].y;
 
-                this.vertices[num + 0].z =
-                this.vertices[num + 1].z =
-                this.vertices[num + 2].z =
-                this.vertices[num + 3].z = this.z_offset;
+                vertices[v + 0].z =
+                vertices[v + 1].z =
+                vertices[v + 2].z =
+                vertices[v + 3].z = z_offset;
 
-                this.colors[num] = c[i + 1];
-                this.colors[num + 1] = c[i + 1];
-                this.colors[num + 2] = c[i];
-                this.colors[num + 3] = c[i];
+                colors[v] = c[i + 1];
+                colors[v + 1] = c[i + 1];
+                colors[v + 2] = c[i];
+                colors[v + 3] = c[i];
 
-                this.UVs[num].x = uv.x;
-                this.UVs[num + 1].x = uv.x;
-                this.UVs[num + 2].x = uv.x;
-                this.UVs[num + 3].x = uv.x;
+                UVs[v].x = uv.x;
+                UVs[v + 1].x = uv.x;
+                UVs[v + 2].x = uv.x;
+                UVs[v + 3].x = uv.x;
 
-                this.UVs[num].y = uv.y;
-                this.UVs[num + 1].y = uv.y;
-                this.UVs[num + 2].y = uv.y;
-                this.UVs[num + 3].y = uv.y;
+                UVs[v].y = uv.y;
+                UVs[v + 1].y = uv.y;
+                UVs[v + 2].y = uv.y;
+                UVs[v + 3].y = uv.y;
 
-                this.quadIndex++;
+                quadIndex++;
             }
         }
 
         public void DrawLineStrip1Color(int count, Vector2[] position, Vector2[] corner, Color c, Vector2 uv)
         {
-            if (this.quadIndex >= this.numTotalQuads - count)
+            if (quadIndex >= numTotalQuads - count)
             {
                 return;
             }
             for (int i = 0; i < count; i++)
             {
-                int num = this.quadIndex * 4;
-                this.vertices[num + 3].x = position[i].x + corner[i].x;
-                this.vertices[num + 3].y = -position[i].y - corner[i].y;
-                this.vertices[num + 2].x = position[i].x - corner[i].x;
-                this.vertices[num + 2].y = -position[i].y + corner[i].y;
-                this.vertices[num + 1].x = position[i + 1].x + corner[i + 1].x;
-                this.vertices[num + 1].y = -position[i + 1].y - corner[i + 1].y;
-                this.vertices[num].x = position[i + 1].x - corner[i + 1].x;
-                this.vertices[num].y = -position[i + 1].y + corner[i + 1].y;
+                int v = quadIndex * 4;
+                vertices[v + 3].x = position[i].x + corner[i].x;
+                vertices[v + 3].y = -position[i].y - corner[i].y;
+                vertices[v + 2].x = position[i].x - corner[i].x;
+                vertices[v + 2].y = -position[i].y + corner[i].y;
+                vertices[v + 1].x = position[i + 1].x + corner[i + 1].x;
+                vertices[v + 1].y = -position[i + 1].y - corner[i + 1].y;
+                vertices[v].x = position[i + 1].x - corner[i + 1].x;
+                vertices[v].y = -position[i + 1].y + corner[i + 1].y;
 
-                this.vertices[num + 0].z =
-                this.vertices[num + 1].z =
-                this.vertices[num + 2].z =
-                this.vertices[num + 3].z = this.z_offset;
+                vertices[v + 0].z =
+                vertices[v + 1].z =
+                vertices[v + 2].z =
+                vertices[v + 3].z = z_offset;
 
-                this.colors[num] = this.colors[num + 1] = this.colors[num + 2] = this.colors[num + 3] = c;
-                this.UVs[num].x = uv.x;
-                this.UVs[num + 1].x = uv.x;
-                this.UVs[num + 2].x = uv.x;
-                this.UVs[num + 3].x = uv.x;
+                colors[v] = colors[v + 1] = colors[v + 2] = colors[v + 3] = c;
+                UVs[v].x = uv.x;
+                UVs[v + 1].x = uv.x;
+                UVs[v + 2].x = uv.x;
+                UVs[v + 3].x = uv.x;
 
-                this.UVs[num].y = uv.y;
-                this.UVs[num + 1].y = uv.y;
-                this.UVs[num + 2].y = uv.y;
-                this.UVs[num + 3].y = uv.y;
+                UVs[v].y = uv.y;
+                UVs[v + 1].y = uv.y;
+                UVs[v + 2].y = uv.y;
+                UVs[v + 3].y = uv.y;
 
-                this.quadIndex++;
+                quadIndex++;
             }
         }
 
 
         public void DrawLineStripUV(int count, Vector2[] position, Vector2[] corner, float[] uv_tiles, Color[] c, int tex_index)
         {
-            if (this.quadIndex >= this.numTotalQuads - count)
+            if (quadIndex >= numTotalQuads - count)
             {
                 return;
             }
@@ -184,44 +184,44 @@ namespace Ralvelia
 
             for (int i = 0; i < count - 1; i++)
             {
-                int num = this.quadIndex * 4;
+                int v = quadIndex * 4;
 
-                this.vertices[num + 3].x = position[i].x + corner[i].x * 0.2f;
-                this.vertices[num + 3].y = -position[i].y - corner[i].y * 0.2f;
-                this.vertices[num + 2].x = position[i].x - corner[i].x;
-                this.vertices[num + 2].y = -position[i].y + corner[i].y;
-                this.vertices[num].x = position[i + 1].x + corner[i + 1].x * 0.2f;
-                this.vertices[num].y = -position[i + 1].y - corner[i + 1].y * 0.2f;
-                this.vertices[num + 1].x = position[i + 1].x - corner[i + 1].x;
-                this.vertices[num + 1].y = -position[i + 1].y + corner[i + 1].y;
+                vertices[v + 3].x = position[i].x + corner[i].x * 0.2f;
+                vertices[v + 3].y = -position[i].y - corner[i].y * 0.2f;
+                vertices[v + 2].x = position[i].x - corner[i].x;
+                vertices[v + 2].y = -position[i].y + corner[i].y;
+                vertices[v].x = position[i + 1].x + corner[i + 1].x * 0.2f;
+                vertices[v].y = -position[i + 1].y - corner[i + 1].y * 0.2f;
+                vertices[v + 1].x = position[i + 1].x - corner[i + 1].x;
+                vertices[v + 1].y = -position[i + 1].y + corner[i + 1].y;
 
-                this.vertices[num + 0].z =
-                this.vertices[num + 1].z =
-                this.vertices[num + 2].z =
-                this.vertices[num + 3].z = this.z_offset;
+                vertices[v + 0].z =
+                vertices[v + 1].z =
+                vertices[v + 2].z =
+                vertices[v + 3].z = z_offset;
 
-                this.colors[num + 2] =
-                this.colors[num + 3] = c[i];
+                colors[v + 2] =
+                colors[v + 3] = c[i];
                 
-                this.colors[num + 0] =
-                this.colors[num + 1] = c[i+1];
+                colors[v + 0] =
+                colors[v + 1] = c[i+1];
 
-                this.UVs[num].x = this.cur_atlas.left_top[tex_index].x;
-                this.UVs[num + 1].x = this.cur_atlas.left_top[tex_index].x;
-                this.UVs[num + 2].x = this.cur_atlas.left_top[tex_index].x + tex_width * uv_tiles[i];
-                this.UVs[num + 3].x = this.cur_atlas.left_top[tex_index].x + tex_width * uv_tiles[i];
-                this.UVs[num].y = this.cur_atlas.left_top[tex_index].y;
-                this.UVs[num + 1].y = this.cur_atlas.right_bottom[tex_index].y;
-                this.UVs[num + 2].y = this.cur_atlas.right_bottom[tex_index].y;
-                this.UVs[num + 3].y = this.cur_atlas.left_top[tex_index].y;
+                UVs[v].x = cur_atlas.left_top[tex_index].x;
+                UVs[v + 1].x = cur_atlas.left_top[tex_index].x;
+                UVs[v + 2].x = cur_atlas.left_top[tex_index].x + tex_width * uv_tiles[i];
+                UVs[v + 3].x = cur_atlas.left_top[tex_index].x + tex_width * uv_tiles[i];
+                UVs[v].y = cur_atlas.left_top[tex_index].y;
+                UVs[v + 1].y = cur_atlas.right_bottom[tex_index].y;
+                UVs[v + 2].y = cur_atlas.right_bottom[tex_index].y;
+                UVs[v + 3].y = cur_atlas.left_top[tex_index].y;
 
-                this.quadIndex++;
+                quadIndex++;
             }
         }
 
         public void DrawLineStripUV2(int count, Vector2[] position, Vector2[] corner, Vector2[] corner2, float[] uv_tiles, Color[] c, int tex_index)
         {
-            if (this.quadIndex >= this.numTotalQuads - count)
+            if (quadIndex >= numTotalQuads - count)
             {
                 return;
             }
@@ -229,94 +229,94 @@ namespace Ralvelia
 
             for (int i = 0; i < count - 1; i++)
             {
-                int num = this.quadIndex * 4;
+                int v = quadIndex * 4;
 
-                this.vertices[num + 3].x = corner2[i].x;
-                this.vertices[num + 3].y = -corner2[i].y;
-                this.vertices[num + 2].x = position[i].x - corner[i].x;
-                this.vertices[num + 2].y = -position[i].y + corner[i].y;
-                this.vertices[num].x = corner2[i + 1].x;
-                this.vertices[num].y = -corner2[i + 1].y;
-                this.vertices[num + 1].x = position[i + 1].x - corner[i + 1].x;
-                this.vertices[num + 1].y = -position[i + 1].y + corner[i + 1].y;
+                vertices[v + 3].x = corner2[i].x;
+                vertices[v + 3].y = -corner2[i].y;
+                vertices[v + 2].x = position[i].x - corner[i].x;
+                vertices[v + 2].y = -position[i].y + corner[i].y;
+                vertices[v].x = corner2[i + 1].x;
+                vertices[v].y = -corner2[i + 1].y;
+                vertices[v + 1].x = position[i + 1].x - corner[i + 1].x;
+                vertices[v + 1].y = -position[i + 1].y + corner[i + 1].y;
 
-                this.vertices[num + 0].z =
-                this.vertices[num + 1].z =
-                this.vertices[num + 2].z =
-                this.vertices[num + 3].z = this.z_offset;
+                vertices[v + 0].z =
+                vertices[v + 1].z =
+                vertices[v + 2].z =
+                vertices[v + 3].z = z_offset;
 
-                this.colors[num + 2] =
-                this.colors[num + 3] = c[i];
+                colors[v + 2] =
+                colors[v + 3] = c[i];
 
-                this.colors[num + 0] =
-                this.colors[num + 1] = c[i + 1];
+                colors[v + 0] =
+                colors[v + 1] = c[i + 1];
 
                 if (uv_tiles[i] >= 0f)
                 {
-                    this.UVs[num + 2].x = this.cur_atlas.left_top[tex_index].x;
-                    this.UVs[num + 3].x = this.cur_atlas.left_top[tex_index].x;
-                    this.UVs[num].x = this.cur_atlas.left_top[tex_index].x + tex_width * uv_tiles[i];
-                    this.UVs[num + 1].x = this.cur_atlas.left_top[tex_index].x + tex_width * uv_tiles[i];
+                    UVs[v + 2].x = cur_atlas.left_top[tex_index].x;
+                    UVs[v + 3].x = cur_atlas.left_top[tex_index].x;
+                    UVs[v].x = cur_atlas.left_top[tex_index].x + tex_width * uv_tiles[i];
+                    UVs[v + 1].x = cur_atlas.left_top[tex_index].x + tex_width * uv_tiles[i];
                 }
                 else
                 {
-                    this.UVs[num + 2].x = this.cur_atlas.left_top[tex_index].x - tex_width * uv_tiles[i];
-                    this.UVs[num + 3].x = this.cur_atlas.left_top[tex_index].x - tex_width * uv_tiles[i];
-                    this.UVs[num].x = this.cur_atlas.left_top[tex_index].x;
-                    this.UVs[num + 1].x = this.cur_atlas.left_top[tex_index].x;
+                    UVs[v + 2].x = cur_atlas.left_top[tex_index].x - tex_width * uv_tiles[i];
+                    UVs[v + 3].x = cur_atlas.left_top[tex_index].x - tex_width * uv_tiles[i];
+                    UVs[v].x = cur_atlas.left_top[tex_index].x;
+                    UVs[v + 1].x = cur_atlas.left_top[tex_index].x;
                 }
-                this.UVs[num].y = this.cur_atlas.left_top[tex_index].y;
-                this.UVs[num + 1].y = this.cur_atlas.right_bottom[tex_index].y;
-                this.UVs[num + 2].y = this.cur_atlas.right_bottom[tex_index].y;
-                this.UVs[num + 3].y = this.cur_atlas.left_top[tex_index].y;
+                UVs[v].y = cur_atlas.left_top[tex_index].y;
+                UVs[v + 1].y = cur_atlas.right_bottom[tex_index].y;
+                UVs[v + 2].y = cur_atlas.right_bottom[tex_index].y;
+                UVs[v + 3].y = cur_atlas.left_top[tex_index].y;
 
-                this.quadIndex++;
+                quadIndex++;
             }
         }
 
         public void DrawLineStripTiled(int count, Vector2[] position, Vector2[] corner, Vector2[] corner2, float[] uv_tiles, Color[] c)
         {
-            if (this.quadIndex >= this.numTotalQuads - count)
+            if (quadIndex >= numTotalQuads - count)
             {
                 return;
             }
-            float x = 0f;
+            float u = 0f;
 
             for (int i = 0; i < count - 1; i++)
             {
-                int num = this.quadIndex * 4;
-                this.vertices[num + 3].x = corner2[i].x;
-                this.vertices[num + 3].y = -corner2[i].y;
-                this.vertices[num + 2].x = position[i].x - corner[i].x;
-                this.vertices[num + 2].y = -position[i].y + corner[i].y;
-                this.vertices[num].x = corner2[i + 1].x;
-                this.vertices[num].y = -corner2[i + 1].y;
-                this.vertices[num + 1].x = position[i + 1].x - corner[i + 1].x;
-                this.vertices[num + 1].y = -position[i + 1].y + corner[i + 1].y;
+                int v = quadIndex * 4;
+                vertices[v + 3].x = corner2[i].x;
+                vertices[v + 3].y = -corner2[i].y;
+                vertices[v + 2].x = position[i].x - corner[i].x;
+                vertices[v + 2].y = -position[i].y + corner[i].y;
+                vertices[v].x = corner2[i + 1].x;
+                vertices[v].y = -corner2[i + 1].y;
+                vertices[v + 1].x = position[i + 1].x - corner[i + 1].x;
+                vertices[v + 1].y = -position[i + 1].y + corner[i + 1].y;
 
-                this.vertices[num + 0].z =
-                this.vertices[num + 1].z =
-                this.vertices[num + 2].z =
-                this.vertices[num + 3].z = this.z_offset;
+                vertices[v + 0].z =
+                vertices[v + 1].z =
+                vertices[v + 2].z =
+                vertices[v + 3].z = z_offset;
 
-                this.colors[num + 2] =
-                this.colors[num + 3] = c[i];
+                colors[v + 2] =
+                colors[v + 3] = c[i];
 
-                this.colors[num] =
-                this.colors[num + 1] = c[i + 1];
+                colors[v] =
+                colors[v + 1] = c[i + 1];
 
-                this.UVs[num + 2].x = x;
-                this.UVs[num + 3].x = x;
-                this.UVs[num].x = x + uv_tiles[i];
-                this.UVs[num + 1].x = x + uv_tiles[i];
-                x = (x + uv_tiles[i]) % 1f;
+                UVs[v + 2].x = u;
+                UVs[v + 3].x = u;
+                UVs[v].x = u + uv_tiles[i];
+                UVs[v + 1].x = u + uv_tiles[i];
+                u = (u + uv_tiles[i]) % 1f;
 
-                this.UVs[num].y = 1f;
-                this.UVs[num + 1].y = 0.005f;
-                this.UVs[num + 2].y = 0.005f;
-                this.UVs[num + 3].y = 1f;
+                UVs[v].y = 1f;
+                UVs[v + 1].y = 0.005f;
+                UVs[v + 2].y = 0.005f;
+                UVs[v + 3].y = 1f;
 
-                this.quadIndex++;
+                quadIndex++;
             }
         }
 
@@ -664,7 +664,7 @@ namespace Ralvelia
             {
                 touch_down_pos = mouse_position;
             }
-            else if (mouse_frames > 1 && this.sub_state == 2 && allow_swipe)
+            else if (mouse_frames > 1 && sub_state == 2 && allow_swipe)
             {
                 if (!swiped)
                 {
@@ -692,7 +692,7 @@ namespace Ralvelia
                     preview_offset *= PREVIEW_DROP;
                 }
             }
-            else if (mouse_up && this.sub_state == 2 && this.allow_swipe)
+            else if (mouse_up && sub_state == 2 && allow_swipe)
             {
                 if (d.x > SWIPE_DIST && Mathf.Abs(d.y) < d.x * 0.5f)
                 {
@@ -733,7 +733,7 @@ namespace Ralvelia
 
         public bool ShouldHighlight()
         {
-            if ((Application.platform != RuntimePlatform.IPhonePlayer && Application.platform != RuntimePlatform.Android) || this.InputPressing())
+            if ((Application.platform != RuntimePlatform.IPhonePlayer && Application.platform != RuntimePlatform.Android) || InputPressing())
             {
                 return true;
             }
@@ -828,7 +828,7 @@ namespace Ralvelia
 
         public bool PressingNothing()
         {
-            if (!this.PressingShift() && !this.PressingAlt() && !this.PressingControl() && !this.PressingSpace() && !this.PressingEscape() && !this.PressingEnter())
+            if (!PressingShift() && !PressingAlt() && !PressingControl() && !PressingSpace() && !PressingEscape() && !PressingEnter())
             {
                 return true;
             }
@@ -837,12 +837,12 @@ namespace Ralvelia
 
         public void Initialize()
         {
-            this.game_state = (this.next_game_state = GameState.GS_INIT);
-            this.state_timer = 0f;
-            this.sub_state = 0;
-            this.camera.InitializeCamera(SCREEN_CENTER, 1f);
-            this.SetBGColor(this.C_ui_bg0b);
-            this.paused = false;
+            game_state = (next_game_state = GameState.GS_INIT);
+            state_timer = 0f;
+            sub_state = 0;
+            camera.InitializeCamera(SCREEN_CENTER, 1f);
+            SetBGColor(C_ui_bg0b);
+            paused = false;
             GameServices.InitPlatform();
             Ralvelia.MoreGames.DownloadGameList(6);
             StartGameServices();

@@ -58,25 +58,25 @@ namespace Ralvelia
 
 			if (Application.isEditor) {
 				if (Input.GetKeyDown(KeyCode.A)) {
-					int idx = (int)Achievements.Types.BAD;
+					int idx = (int)Achievements.Types.BLOCKS;
 					string str = "";
 					if( achievements.achieve_goal[idx] > 1 ) { str = achievements.achieve_goal[idx].ToString() + " "; }
 					str += achievements.achieve_names[idx];
 					NewAchievement( str, idx );
 
-					idx = (int)Achievements.Types.IDIOT;
+					idx = (int)Achievements.Types.SWYPES;
 					str = "";
 					if( achievements.achieve_goal[idx] > 1 ) { str = achievements.achieve_goal[idx].ToString() + " "; }
 					str += achievements.achieve_names[idx];
 					NewAchievement( str, idx );
 
-					idx = (int)Achievements.Types.VSKILLED;
+					idx = (int)Achievements.Types.FOUR_BLOCKS;
 					str = "";
 					if( achievements.achieve_goal[idx] > 1 ) { str = achievements.achieve_goal[idx].ToString() + " "; }
 					str += achievements.achieve_names[idx];
 					NewAchievement( str, idx );
 
-					idx = (int)Achievements.Types.VANISHING;
+					idx = (int)Achievements.Types.FIVE_BLOCKS;
 					str = "";
 					if( achievements.achieve_goal[idx] > 1 ) { str = achievements.achieve_goal[idx].ToString() + " "; }
 					str += achievements.achieve_names[idx];
@@ -156,7 +156,7 @@ namespace Ralvelia
 						ui_manager[2].CreateUIElement( cur_screen_center, 4000, UIElementType.PURCHASE_GAME );
 						sub_state = 12;
 					}
-					else if( rate_the_game_done == false && 2500 <= achievements.achieve_value[(int)Achievements.Types.BAD] )
+					else if( rate_the_game_done == false && 2500 <= achievements.achieve_value[(int)Achievements.Types.BLOCKS] )
 					{
 						ui_manager[2].CreateUIElement( cur_screen_center, 4000, UIElementType.RATE_GAME );
 						sub_state = 10;

@@ -713,7 +713,7 @@ namespace Ralvelia
 
 		public void DrawBonusScores()
 		{
-			float scale, t, alpha, outer, anim_foo;
+			float scale, t, alpha, outer, thickness;
 			Vector2 offset = Vector2.zero;
 			Color col;
 			Cell cell;
@@ -726,15 +726,15 @@ namespace Ralvelia
 						offset.y = (1.25f - grid.bonus_life[j, k]) * 10.0f;
 						t = Mathfx.Sinerp(0.0f, 1.0f, grid.bonus_life[j, k]);
 						alpha = (grid.bonus_life[j, k] >= 1.0f) ? (1.5f - grid.bonus_life[j, k]) * 2.0f : 1.0f;
-						anim_foo = (0.75f - Mathf.Abs(grid.bonus_life[j, k] - 0.75f)) * 1.0f;
-						anim_foo = anim_foo * GMGRID_SZD;
+						thickness = (0.75f - Mathf.Abs(grid.bonus_life[j, k] - 0.75f)) * 1.0f;
+						thickness = thickness * GMGRID_SZD;
 						cell = grid.cells[j, k];
 						scale = GMGRID_SZD * t * ((grid.bonus_amt[j,k] < 10) ? 0.9f : 1.35f);
 						outer = GMGRID_SZD * t * 0.45f;
-						DrawRingBox(cell.pos + offset, scale, outer, anim_foo, BaseColor0(grid.bonus_cidx[j, k]), 1.0f);
+						DrawRingBox(cell.pos + offset, scale, outer, thickness, BaseColor0(grid.bonus_cidx[j, k]), 1.0f);
 						scale += 3.0f;
 						outer += 3.0f;
-						DrawRingBox(cell.pos + offset, scale, outer, anim_foo * 0.2f, BaseColor3(grid.bonus_cidx[j, k]), 1.0f);
+						DrawRingBox(cell.pos + offset, scale, outer, thickness * 0.2f, BaseColor3(grid.bonus_cidx[j, k]), 1.0f);
 						
 						t = Mathf.Clamp01(grid.bonus_life[j, k]);
 						t = 1.0f - (((1.0f - t) * (1.0f - t)) * (1.0f - t));

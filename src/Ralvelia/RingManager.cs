@@ -24,8 +24,8 @@ namespace Ralvelia {
 			next_ring = ( next_ring + 1 ) % MAX_RINGS;
 		}
 
-		public void CreateRing( int tx, int tx2, Vector2 pos, float s_scl, float x, float y, float grwx, float grwy, float thck, float grw_thck, Color c1, Color c2, float c_dlt ) {
-			ring[next_ring].Create( tx, tx2, pos, s_scl, 0, 0, x, y, grwx, grwy, thck, grw_thck, c1, c2, c_dlt );
+		public void CreateRing( int tx, int tx2, Vector2 pos, float s_scl, float szx, float szy, float grwx, float grwy, float thck, float grw_thck, Color c1, Color c2, float c_dlt ) {
+			ring[next_ring].Create( tx, tx2, pos, s_scl, 0, 0, szx, szy, grwx, grwy, thck, grw_thck, c1, c2, c_dlt );
 
 			next_ring = ( next_ring + 1 ) % MAX_RINGS;
 		}

@@ -26,7 +26,7 @@ namespace Ralvelia {
 			alive = false;
 		}
 
-		public void Create ( int tx_idx, int tx_idx2, Vector2 pos, float s_scl, float rot, float rot_spd, float x, float y, float grwx, float grwy, float thck, float grw_thck, Color c1, Color c2, float c_dlt ) {
+		public void Create ( int tx_idx, int tx_idx2, Vector2 pos, float s_scl, float rot, float rot_spd, float szx, float szy, float grwx, float grwy, float thck, float grw_thck, Color c1, Color c2, float c_dlt ) {
 			tex_index = tx_idx;
 			tex_index2 = tx_idx2;
 			position = pos;
@@ -34,8 +34,8 @@ namespace Ralvelia {
 			rotation = rot;
 			rot_speed = rot_spd;
 			thickness = thck;
-			sz_x = x;
-			sz_y = y;
+			sz_x = szx;
+			sz_y = szy;
 			grow_x = grwx;
 			grow_y = grwy;
 			grow_thick = grw_thck;

@@ -77,7 +77,7 @@ namespace Ralvelia
 			RELEASE_MAIN_MENU = 10, RELEASE_MUSIC_1 = 11, RELEASE_MUSIC_2 = 12, RELEASE_BG_LIGHT = 13, RELEASE_BG_DARK = 14,
 			RELEASE_PAUSE = 1;
 		// the back key's selection while a tutorial is up
-		public const int FINGER_DELAY = 0;
+		public const int TUTORIAL_BACK_SELECT = 0;
 
 		// swype directions, bit flags (Cell.moveable_directions)
 		public const int DIR_UP = 1, DIR_DOWN = 2, DIR_LEFT = 4, DIR_RIGHT = 8;
@@ -86,12 +86,11 @@ namespace Ralvelia
 		public const int DROPLIMIT = 4, MATCH_GLOW_START = 10;
 
 		// Achievements indexes
-		public const int ACH_SWIPE_START = 1, ACH_CLOSE_CALL = 4, ACH_SCORE_5000 = 5, ACH_SCORE_1000 = 6,
-			ACH_BIG_MATCH_START = 7, ACH_LARGE_MATCH = 8, ACH_BIG_MATCH = 9;
+		public const int ACH_SWIPE_START = 1, ACH_CLOSE_CALL = 4, ACH_SCORE_2500 = 5, ACH_SCORE_500 = 6,
+			ACH_MOVE_25 = 7, ACH_MOVE_50 = 8, ACH_MOVE_75 = 9;
 
-		// Cell.special of a spawned block: the line length it needs (4 leaves the blast block, 5 the colour bomb);
-		// the spawn step makes SPAWN_BOMB on the common numbered branch (spawn4) and SPAWN_CROSS on the rare one (spawn5)
-		public const int SPAWN_NORMAL = 0, SPAWN_CROSS = 5, SPAWN_BOMB = 4;
+		// Cell.special of a spawned block: the line length it needs (4 leaves the blast block, 5 the colour bomb)
+		public const int SPAWN_NORMAL = 0, SPAWN_FIVE_BLOCK = 5, SPAWN_FOUR_BLOCK = 4;
 
 		public const int PAUSE_STATE_OPENING = 0, PAUSE_STATE_MENU = 1, PAUSE_STATE_CLOSING = 2,
 			PAUSE_STATE_CLEANUP = 3, PAUSE_STATE_DESTROY = 4;

@@ -649,20 +649,20 @@ public class UIElement
 		Vector2 pos = position;
 		Vector2 v2 = Vector2.right * Appear() * 600f;
 		
-		bool dim = this.counter1 == 1;
+		bool bomb = counter1 == (int)CELL_REWARD.BOMB;
 		DrawBlock(pos+v2, 8.5f, 5f);
 		DrawSimpleLabel(pos+v2 - Vector2.up*2.5f*UIGRID_SZ, "NEW BLOCK TYPE", 4.25f);
-		DrawSimpleLabelColor(pos+v2 - Vector2.up*GMGRID_SZ, !dim? "4-WAY BLAST" : "COLOR BOMB", 4.25f);
+		DrawSimpleLabelColor(pos+v2 - Vector2.up*GMGRID_SZ, !bomb ? "4-WAY BLAST" : "COLOR BOMB", 4.25f);
 			
 		pos.y -= UIGRID_SZH;
 		Cell c = new Cell(game, 0, 0);
-		c.type = !dim ? CellType.CROSS : CellType.BOMB;
+		c.type = !bomb ? CellType.CROSS : CellType.BOMB;
 		c.c_idx = 1; //	Gray
 		game.DrawSoloBlock2(pos+v2, c);
 
 		pos.y += 1.5f*UIGRID_SZ;
 		DrawSimpleLabelPlainColor(pos+v2, "MATCH TO DESTROY", 4.25f);
-		DrawSimpleLabelPlainColor(pos+v2+Vector2.up*UIGRID_SZH, !dim?"ADJACENT BLOCKS" : "SAME COLOR BLOCKS", 4.25f);
+		DrawSimpleLabelPlainColor(pos+v2+Vector2.up*UIGRID_SZH, !bomb ?"ADJACENT BLOCKS" : "SAME COLOR BLOCKS", 4.25f);
 		
 		pos.y += 1.5f*UIGRID_SZ;
 		DrawSimpleLabelFade(pos+v2, "TAP TO CONTINUE", 4.25f);

@@ -30,7 +30,7 @@ public class GameplayTests
 		Assert.Equal(1, s.game.moves);
 		Assert.Equal(3, s.game.high_moves[0]);
 		Assert.Equal(1, s.game.achievements.achieve_value[RUI.ACH_SWIPE_START]);
-		Assert.Equal(3, s.game.achievements.achieve_value[(int)Achievements.Types.BAD]);
+		Assert.Equal(3, s.game.achievements.achieve_value[(int)Achievements.Types.BLOCKS]);
 	}
 
 	[Fact]
@@ -180,7 +180,7 @@ public class GameOverAndPauseTests
 		Assert.Equal(GameplayState.GAMEOVER, s.game.sub_state);
 		Assert.True(s.Showing(UIHeader.UH_POP_FOR_SPACE, UIElementType.POPUP_GAMEOVER));
 		Assert.Equal(700, s.game.high_scores[0]);
-		Assert.Equal(1, s.game.achievements.achieve_value[RUI.ACH_SCORE_1000]);	// SCORE 500
+		Assert.Equal(1, s.game.achievements.achieve_value[RUI.ACH_SCORE_500]);	// SCORE 500
 		Assert.Contains("score 700 to leaderboard LEADERBOARD_ID_1", GameServices.reported);
 
 		s.Tap(270, 480);

@@ -39,7 +39,7 @@ public class ServicesTests
 	public void AGoalIsReportedToTheServices()
 	{
 		var s = new Session();
-		s.game.achievements.AchieveAddValue(RUI.ACH_SCORE_5000, 1);
+		s.game.achievements.AchieveAddValue(RUI.ACH_SCORE_2500, 1);
 		Assert.Equal("achievement ACHIEVEMENT_ID_6 = 100%", GameServices.reported[GameServices.reported.Count - 1]);
 	}
 
@@ -59,7 +59,7 @@ public class ServicesTests
 	public void After2500BlocksTheMainMenuAsksForARatingOnce()
 	{
 		var s = new Session();
-		s.game.achievements.achieve_value[(int)Achievements.Types.BAD] = 2500;
+		s.game.achievements.achieve_value[(int)Achievements.Types.BLOCKS] = 2500;
 		s.Tap(270, 592);
 		s.Tap(270, 795);
 		Assert.True(s.Showing(UIHeader.UH_OVERLAY, UIElementType.RATE_GAME));
@@ -70,7 +70,7 @@ public class ServicesTests
 		Assert.True(s.Showing(UIHeader.UH_OVERLAY, UIElementType.MAIN_MENU));
 
 		s = new Session();
-		s.game.achievements.achieve_value[(int)Achievements.Types.BAD] = 2500;
+		s.game.achievements.achieve_value[(int)Achievements.Types.BLOCKS] = 2500;
 		s.Tap(270, 592);
 		s.Tap(270, 795);
 		Assert.DoesNotContain("OpenURL", Log.Of(() => s.Tap(270, 547)));	// NO THANKS

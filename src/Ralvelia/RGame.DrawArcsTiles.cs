@@ -216,7 +216,7 @@ public partial class RGame
 			ct = ct2;
 			
 			if (pinch > 0.0f)
-				pch = Mathf.Min(1.0f, (1.0f - Mathf.Abs((float)(i+1)/(float)segments))/pinch);
+				pch = Mathf.Min(1.0f, (1.0f - Mathf.Abs((float)(i+1)/segments))/pinch);
 			
 			a2 = rotation + (i+1) * 0.19634955f;
 			st2 = Mathf.Sin(a2);

@@ -7,8 +7,6 @@ namespace Ralvelia
 		public void DrawParticlesRingBG ()
 		{
 			RingManager rm = ring_bg;
-			Color c_black = C_black;
-			Vector2 shadow_off = Vector2.up * 2;
 			int qi_tracker;
 			float shadow_thickness;
 
@@ -26,7 +24,7 @@ namespace Ralvelia
 							rm.ring[i].sz_x + shadow_thickness,
 							rm.ring[i].sz_y + shadow_thickness,
 							rm.ring[i].thickness * rm.ring[i].shadow_scale,
-							c_black, 0.5f, rm.ring[i].tex_index);
+							C_black, 0.5f, rm.ring[i].tex_index);
 
 						if(rm.ring[i].rotation != 0)
 						{
@@ -61,8 +59,6 @@ namespace Ralvelia
 		public void DrawParticlesRingFG ()
 		{
 			RingManager rm = ring_fg;
-			Color c_black = C_black;
-			Vector2 shadow_off = Vector2.up * 2;
 			int qi_tracker;
 			float shadow_thickness;
 
@@ -80,7 +76,7 @@ namespace Ralvelia
 							rm.ring[i].sz_x + shadow_thickness,
 							rm.ring[i].sz_y + shadow_thickness,
 							rm.ring[i].thickness * rm.ring[i].shadow_scale,
-							c_black, 0.5f, rm.ring[i].tex_index);
+							C_black, 0.5f, rm.ring[i].tex_index);
 
 						if(rm.ring[i].rotation != 0)
 						{
@@ -117,8 +113,6 @@ namespace Ralvelia
 			Vector2 grid_center = Vector2.right * -GMGRID_SZ*2 + Vector2.up * GMGRID_SZ*2;
 			Vector2 grid_pos;
 			float sz = 45;
-			float sz2 = 50;
-			float sz3 = 48;
 
 			for(int c = 0; c < 5; c++)
 			{
@@ -537,30 +531,30 @@ namespace Ralvelia
 				case 'g':
 				case 'j':
 				case 'y':
-					f.text_offset[(int)i].y += 0.225f;
+					f.text_offset[i].y += 0.225f;
 					break;
 				case 'p':
 				case 'q':
-					f.text_offset[(int)i].y += 0.175f;
+					f.text_offset[i].y += 0.175f;
 					break;
 				case 'b':
 				case 'd':
 				case 't':
 				case 'u':
 				case 'x':
-					f.text_offset[(int)i].y += 0.025f;
+					f.text_offset[i].y += 0.025f;
 					break;
 				case '-':
-					f.text_offset[(int)i].y -= 0.325f;
+					f.text_offset[i].y -= 0.325f;
 					break;
 				case '"':
-					f.text_offset[(int)i].y -= 2.5f;
+					f.text_offset[i].y -= 2.5f;
 					break;
 				case '[':
 				case ']':
 				case '(':
 				case ')':
-					f.text_offset[(int)i].y += 0.0f;
+					f.text_offset[i].y += 0.0f;
 					break;
 				}
 			}
@@ -717,7 +711,7 @@ namespace Ralvelia
 			//calculated true starting position
 			for(int i =0; i < s.Length; i++)
 			{
-				c_ = (int)s[i];
+				c_ = s[i];
 				position.x -= cur_font.text_advance[c_] * scale * 2;
 			}
 			
@@ -727,7 +721,7 @@ namespace Ralvelia
 			
 			for(int i =0; i < s.Length; i++)
 			{
-				c_ = (int)s[i];
+				c_ = s[i];
 				
 				if(s[i] != ' ' && quadIndex<numTotalQuads)
 				{
@@ -797,7 +791,7 @@ namespace Ralvelia
 			//calculated true starting position
 			for(int i =0; i < s.Length; i++)
 			{
-				c_ = (int)s[i];
+				c_ = s[i];
 				position.x -= cur_font.text_advance[c_] * scale;
 			}
 			
@@ -806,7 +800,7 @@ namespace Ralvelia
 
 			for(int i =0; i < s.Length; i++)
 			{
-				c_ = (int)s[i];
+				c_ = s[i];
 				
 				if(s[i] != ' ' && quadIndex<numTotalQuads)
 				{

@@ -84,8 +84,7 @@ namespace Ralvelia {
 		            }
 
 		            if (swipe_dir > 0) {
-                        float t = Mathf.Max(Mathf.Abs(preview_offset.x), Mathf.Abs(preview_offset.y)) / RGame.GMGRID_SZ;
-                        grid.ForceAnimMove(t);
+                        grid.ForceAnimMove(Mathf.Max(Mathf.Abs(preview_offset.x), Mathf.Abs(preview_offset.y)) / RGame.GMGRID_SZ);
                         preview_offset = Vector2.zero;
                         achievements.AchieveAdd(RUI.ACH_SWIPE_START);
 		                drop_do = true;
@@ -562,15 +561,13 @@ namespace Ralvelia {
                 MouseSelectUpdate();
             }
 
-            Vector2 gui_center = SCREEN_CENTER;
-
             pause_timer += FRAMETIME_ACTUAL;
             switch (pause_state) {
                 case RUI.PAUSE_STATE_OPENING:
                     if (pause_timer > 0.5f) {
                         if (ui_manager[UIHeader.UH_OVERLAY].TypeExists(UIElementType.PAUSE) == false) {
                             ui_manager[UIHeader.UH_OVERLAY].CreateUIElement(
-                                gui_center,
+                                SCREEN_CENTER,
                                 RUI.DEPTH_PAUSE_MENU,
                                 UIElementType.PAUSE
                                 );
@@ -757,9 +754,9 @@ namespace Ralvelia {
             float fsc = scale * FONT_SCALE;
             float yfsc = fsc * 0.8f;
             switch (so) {
-                case StringOffset.CENTER: position.x -= (float)(s_len - 1) * 0.5f * 45f * scale; break;
+                case StringOffset.CENTER: position.x -= (s_len - 1) * 0.5f * 45f * scale; break;
                 case StringOffset.LEFT: position.x += 45f * 0.5f * scale; break;
-                case StringOffset.RIGHT: position.x -= (float)(s_len - 1 + 0.5f) * 45f * scale; break;
+                case StringOffset.RIGHT: position.x -= (s_len - 1 + 0.5f) * 45f * scale; break;
             }
             for (int i = 0; i < s_len; i++) {
                 tex = GetTexFromChar(s[i],outline);
@@ -798,11 +795,11 @@ namespace Ralvelia {
             int fl = 0;
 
             if (c >= 'A' && c <= 'Z') {
-                fl += ((int)c) - 65;
+                fl += c - 65;
                 fl += 10;
             }
             else if (c >= '0' && c <= '9') {
-                fl += ((int)c) - 48;
+                fl += c - 48;
             }
             else {
                 switch (c) {

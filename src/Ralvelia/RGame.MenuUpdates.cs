@@ -330,8 +330,6 @@ namespace Ralvelia
                 MouseSelectUpdate();
             }
 
-			Vector2 cur_screen_center = SCREEN_CENTER;
-
 			state_timer += FRAMETIME_ACTUAL;
 			switch( sub_state )
 			{
@@ -340,7 +338,7 @@ namespace Ralvelia
 					{
 						ResetInput();
                     
-                        ui_manager[2].CreateUIElement( cur_screen_center, 4000, UIElementType.GAMEOVER );
+                        ui_manager[2].CreateUIElement( SCREEN_CENTER, 4000, UIElementType.GAMEOVER );
 						sub_state = 1;
 						state_timer = 0;
 						menu_selection = -1;
@@ -401,15 +399,13 @@ namespace Ralvelia
             {
                 MouseSelectUpdate();
             }
-
-			Vector2 cur_screen_center = SCREEN_CENTER;
 			
 			state_timer += FRAMETIME_ACTUAL;
 			switch( sub_state )
 			{
 				case 0:		// Setup the UI
 					ResetInput();
-                    ui_manager[2].CreateUIElement( cur_screen_center, 4000, UIElementType.ADVANCED );
+                    ui_manager[2].CreateUIElement( SCREEN_CENTER, 4000, UIElementType.ADVANCED );
 					sub_state = 1;
 					state_timer = 0;
 					menu_selection = -1;
@@ -464,15 +460,13 @@ namespace Ralvelia
             {
                 MouseSelectUpdate();
             }
-
-			Vector2 cur_screen_center = SCREEN_CENTER;
 			
 			state_timer += FRAMETIME_ACTUAL;
 			switch( sub_state )
 			{
 				case 0:		// Setup the UI
 					ResetInput();
-                    ui_manager[2].CreateUIElement( cur_screen_center, 4000, UIElementType.OPTIONS );
+                    ui_manager[2].CreateUIElement( SCREEN_CENTER, 4000, UIElementType.OPTIONS );
 					sub_state = 1;
 					state_timer = 0;
 					menu_selection = -1;
@@ -595,15 +589,13 @@ namespace Ralvelia
             {
                 MouseSelectUpdate();
             }
-
-			Vector2 cur_screen_center = SCREEN_CENTER;
 			
 			state_timer += FRAMETIME_ACTUAL;
 			switch( sub_state )
 			{
 				case 0:		// Setup the UI
 					ResetInput();
-                    ui_manager[2].CreateUIElement( cur_screen_center, 4000, UIElementType.ACHIEVEMENTS );
+                    ui_manager[2].CreateUIElement( SCREEN_CENTER, 4000, UIElementType.ACHIEVEMENTS );
 					sub_state = 1;
 					state_timer = 0;
 					menu_selection = -1;
@@ -647,15 +639,13 @@ namespace Ralvelia
             {
                 MouseSelectUpdate();
             }
-
-			Vector2 cur_screen_center = SCREEN_CENTER;
 			
 			state_timer += FRAMETIME_ACTUAL;
 			switch( sub_state )
 			{
 				case 0:		// Setup the UI
 					ResetInput();
-                    ui_manager[2].CreateUIElement( cur_screen_center, 4000, UIElementType.HIGH_SCORES );
+                    ui_manager[2].CreateUIElement( SCREEN_CENTER, 4000, UIElementType.HIGH_SCORES );
 					sub_state = 1;
 					state_timer = 0;
 					menu_selection = -1;
@@ -700,14 +690,12 @@ namespace Ralvelia
                 MouseSelectUpdate();
             }
 
-            Vector2 cur_screen_center = SCREEN_CENTER;
-
             state_timer += FRAMETIME_ACTUAL;
             switch (sub_state)
             {
                 case 0: // Setup the UI
                     ResetInput();
-                    ui_manager[2].CreateUIElement(cur_screen_center, 4000, UIElementType.HOW_TO_PLAY);
+                    ui_manager[2].CreateUIElement(SCREEN_CENTER, 4000, UIElementType.HOW_TO_PLAY);
                     sub_state = 1;
                     state_timer = 0;
                     menu_selection = -1;
@@ -749,15 +737,13 @@ namespace Ralvelia
             {
                 MouseSelectUpdate();
             }
-
-			Vector2 cur_screen_center = SCREEN_CENTER;
 			
 			state_timer += FRAMETIME_ACTUAL;
 			switch( sub_state )
 			{
 				case 0:		// Setup the UI
 					ResetInput();
-                    ui_manager[2].CreateUIElement( cur_screen_center, 4000, UIElementType.MORE_GAMES );
+                    ui_manager[2].CreateUIElement( SCREEN_CENTER, 4000, UIElementType.MORE_GAMES );
 					sub_state = 1;
 					state_timer = 0;
 					menu_selection = -1;

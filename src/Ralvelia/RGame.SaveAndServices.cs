@@ -235,11 +235,11 @@ namespace Ralvelia
 				left_top[i].x = (float)coordinates[i].left / (float)width;
 				left_top[i].y = 1.0f - (float)coordinates[i].top / (float)height;
 
-				right_bottom[i].x = (float)(coordinates[i].width + coordinates[i].left - 0.1f) / (float)width;
-				right_bottom[i].y = 1.0f - (float)(coordinates[i].height + coordinates[i].top - 0.1f) / (float)height;
+				right_bottom[i].x = (coordinates[i].width + coordinates[i].left - 0.1f) / (float)width;
+				right_bottom[i].y = 1.0f - (coordinates[i].height + coordinates[i].top - 0.1f) / (float)height;
 
-				sprite_size[i].x = (float)(coordinates[i].width);
-				sprite_size[i].y = (float)(coordinates[i].height);
+				sprite_size[i].x = coordinates[i].width;
+				sprite_size[i].y = coordinates[i].height;
 				rel_scale[i].x = 1.0f;
 				rel_scale[i].y = 1.0f;
 			}

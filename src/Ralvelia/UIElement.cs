@@ -294,8 +294,7 @@ public class UIElement
 		Vector2 v2 = Vector2.up * AppearRev()*800f;
 		game.grid_center = v2.y;
 		Color c = game.C_ui_bg0a;
-		Color c2 = game.BaseColor0(0);
-		c2 = Color.Lerp(c2, game.BaseColor2(0), game.flash_score);
+		Color c2 = Color.Lerp(game.BaseColor0(0), game.BaseColor2(0), game.flash_score);
 		
 		DrawStringSmall(game.HighScoreName(0), pos+v2 + Vector2.right*(4.75f*UIGRID_SZ) - Vector2.up*1.125f*UIGRID_SZ, 0.75f, 
 			StringOffset.RIGHT, game.C_ui_bg1);
@@ -863,7 +862,7 @@ public class UIElement
 
 	public void SelectAndDraw2ColorButton(Vector2 pos, int idx)
 	{
-		bool fade = ((float)(idx-1) > game.achievements.GetAchievementCount());
+		bool fade = (idx-1 > game.achievements.GetAchievementCount());
 		
 		SelectAndDrawTextButton(pos, string.Empty, 1.6f, 3+idx, fade);
 		
@@ -886,9 +885,7 @@ public class UIElement
 	
 	public void SelectAndDrawMiniButton(Vector2 pos, string s, int idx, bool sel)
 	{
-		float width = 3f;
-
-		SelectAndDrawTextButton(pos, s, width, idx, false, false, 0.7f);
+		SelectAndDrawTextButton(pos, s, 3f, idx, false, false, 0.7f);
 		
 		if (sel)
 		{
@@ -1152,9 +1149,8 @@ public class UIElement
 	
 	public void DrawOffsetFrame(Vector2 pos, float offset, float w, float h, float corner)
 	{
-		Color c = game.C_ui_bg0;
 		game.DrawFrameEmptyCenter(pos + Vector2.up*(offset*UIGRID_SZ), corner*UIGRID_SZ, corner*UIGRID_SZ, 
-			w*UIGRID_SZ, h*UIGRID_SZ, c, 48);
+			w*UIGRID_SZ, h*UIGRID_SZ, game.C_ui_bg0, 48);
 	}
 
 	public void DrawGridQuad(Vector2 pos, float gridw, float gridh, Color c, float a, int tex)
@@ -1181,9 +1177,7 @@ public class UIElement
 		
 		int init_idx = game.quadIndex;
 		
-		bool highlight = (game.menu_selection == sel);
-		
-		DrawTextButton(pos, s, w, highlight, fade, large, text_scale);
+		DrawTextButton(pos, s, w, game.menu_selection == sel, fade, large, text_scale);
 		
 		if (large) game.PreviousQuadsScale(init_idx, pos, 2f);
 	}

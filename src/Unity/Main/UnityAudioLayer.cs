@@ -190,7 +190,7 @@ public class UnityAudioLayer : MonoBehaviour {
 			return PlayCuePos(effect+UnityEngine.Random.Range(0, sound_effects_variants[effect]), col, vol, pitch, true);
 		}
 		if(debug_sounds) {Debug.Log("PLAYING SOUND EFFECT [POSITION]: "+sound_effect_names[effect]+" POS: "+col);}
-		var pos2d = Vector2.right*(float)(col-2)*100f;
+		var pos2d = Vector2.right*(col-2)*100f;
 		pitch += sound_effects_pitch[effect] ? UnityEngine.Random.Range(sound_effects_pitchdn[effect],sound_effects_pitchup[effect]) : 0f;
 		return PlaySound(effect, pos2d, sound_effects_volume[effect]*vol*volume_fx, pitch);
 	}

@@ -64,7 +64,7 @@ namespace Ralvelia {
 		}
 
 		public void Update () {
-			float spd = DROP_SPEED[ Mathf.Clamp(game.drop_frames,0,4) ];
+			float spd = DROP_SPEED[ Mathf.Clamp(game.drop_frames,0,RUI.DROPLIMIT) ];
 			CountLiveCells();
 
 			for ( int r=0; r<MAX_ROWS; r++ ) {
@@ -156,7 +156,7 @@ namespace Ralvelia {
 
 		public void SpawnRandomBlocks( int count ) {
 			for ( int i=0; i<count; i++ ) {
-				SpawnRandomBlock(0);
+				SpawnRandomBlock(RUI.SPAWN_NORMAL);
 			}
 		}
 
@@ -177,7 +177,7 @@ namespace Ralvelia {
 
 		public void SpawnSpecialBlock( int c, int r, bool bomb ) {
 			CellType ct = bomb ? CellType.BOMB : CellType.CROSS;
-			AddNewBlock( c, r, 0, cells[c,r].c_idx, ct );
+			AddNewBlock( c, r, RUI.SPAWN_NORMAL, cells[c,r].c_idx, ct );
 		}
 
 
@@ -185,7 +185,7 @@ namespace Ralvelia {
 			for ( int r=0; r<MAX_ROWS; r++ ) {
 				for ( int c=0; c<MAX_COLUMNS; c++ ) {
 					if ( reward_cells[c,r] > -1 ) {
-						SpawnSpecialBlock( c, r, reward_cells[c,r] == 1 );
+						SpawnSpecialBlock( c, r, reward_cells[c,r] == (int)CELL_REWARD.BOMB );
 						reward_cells[c,r] = -1;
 					}
 				}
@@ -336,10 +336,10 @@ namespace Ralvelia {
 
 		public void DestroyAllMatchedCellsDir( int n ) {
 			switch ( game.drop_dir ) {
-				case RUI.DIR_UP: DestroyAllMatchedCellsRow(5-n-1); break;
+				case RUI.DIR_UP: DestroyAllMatchedCellsRow(MAX_ROWS-n-1); break;
 				case RUI.DIR_DOWN: DestroyAllMatchedCellsRow(n); break;
 				case RUI.DIR_LEFT: DestroyAllMatchedCellsCol(n); break;
-				case RUI.DIR_RIGHT: DestroyAllMatchedCellsCol(5-n-1); break;
+				case RUI.DIR_RIGHT: DestroyAllMatchedCellsCol(MAX_COLUMNS-n-1); break;
 			}
 		}
 

@@ -6,14 +6,12 @@ public partial class RGame
 {
 	public void DrawArc360Segments( Vector2 position, float radius, float thickness, float rot_offset, Color c, int tex_index)
 	{
-		float a1,a2,st,st2,ct,ct2,arc_step;
+		float a1,a2,st,st2,ct,ct2;
 				
 		int v = 0;
 		
 		float r1 = radius - thickness;
 		float r2 = radius + thickness;
-		
-		arc_step = 2.0f * Mathf.PI / ARC360_SEGMENTS;
 		
 		a2 = rot_offset;
 		st2 = Mathf.Sin(a2);
@@ -24,15 +22,13 @@ public partial class RGame
 			return;
 		}
 		
-		float x = (cur_atlas.left_top[tex_index].x+cur_atlas.right_bottom[tex_index].x)*0.5f;
-		
 		for (int i = 0; i < ARC360_SEGMENTS; i++) 
 		{
 			a1 = a2;
 			st = st2;
 			ct = ct2;
 			
-			a2 = (i+1) * arc_step + rot_offset;
+			a2 = (i+1) * DEGREES_ARC360 + rot_offset;
 			st2 = Mathf.Sin(a2);
 			ct2 = Mathf.Cos(a2);
 								
@@ -141,18 +137,18 @@ public partial class RGame
 		st2 = Mathf.Sin(a2);
 		ct2 = Mathf.Cos(a2);
 						
-		if (quadIndex >= numTotalQuads-8)
+		if (quadIndex >= numTotalQuads-ARC90_SEGMENTS)
 		{
 			return;
 		}
 		
-		for (int i = 0; i < 8; i++) 
+		for (int i = 0; i < ARC90_SEGMENTS; i++) 
 		{
 			a = a2;
 			st = st2;
 			ct = ct2;
 			
-			a2 = a1 + (i+1) * 0.19634955f;
+			a2 = a1 + (i+1) * DEGREES_ARC90;
 			st2 = Mathf.Sin(a2);
 			ct2 = Mathf.Cos(a2);
 						
@@ -195,7 +191,7 @@ public partial class RGame
 		float r1 = radius - thickness;
 		float r2 = radius + thickness;
 		
-		a2 = rotation - segments * 0.19634955f;
+		a2 = rotation - segments * DEGREES_ARC360;
 		if (segments < 16 && pinch > 0.0f)
 			pch = 0.0f;
 		else
@@ -218,7 +214,7 @@ public partial class RGame
 			if (pinch > 0.0f)
 				pch = Mathf.Min(1.0f, (1.0f - Mathf.Abs((float)(i+1)/segments))/pinch);
 			
-			a2 = rotation + (i+1) * 0.19634955f;
+			a2 = rotation + (i+1) * DEGREES_ARC360;
 			st2 = Mathf.Sin(a2);
 			ct2 = Mathf.Cos(a2);
 						

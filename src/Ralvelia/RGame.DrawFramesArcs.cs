@@ -226,7 +226,7 @@ namespace Ralvelia
 				a1 = a2;
 				st = st2;
 				ct = ct2;
-				a2 = (k+1) * (Mathf.PI / 16.0f);
+				a2 = (k+1) * DEGREES_ARC360;
 				st2 = Mathf.Sin(a2);
 				ct2 = Mathf.Cos(a2);
 				v = quadIndex*4;

@@ -114,9 +114,9 @@ namespace Ralvelia
 			Vector2 grid_pos;
 			float sz = 45;
 
-			for(int c = 0; c < 5; c++)
+			for(int c = 0; c < Grid.MAX_COLUMNS; c++)
 			{
-				for(int r = 0; r < 5; r++)
+				for(int r = 0; r < Grid.MAX_ROWS; r++)
 				{
 					grid_pos.x = grid_center.x + GMGRID_SZ * c;
 					grid_pos.y = grid_center.y - GMGRID_SZ * r;
@@ -139,11 +139,11 @@ namespace Ralvelia
 
 		public void DrawGrid ()
 		{
-			Vector2 grid_center = Vector2.right * -180*1 + Vector2.up * 180*1;
+			Vector2 grid_center = Vector2.right * -GMGRID_SZ*2 + Vector2.up * GMGRID_SZ*2;
 
-			for(int c = 0; c < 5; c++)
+			for(int c = 0; c < Grid.MAX_COLUMNS; c++)
 			{
-				for(int r = 0; r < 5; r++)
+				for(int r = 0; r < Grid.MAX_ROWS; r++)
 				{
 					DrawSoloBlock(grid.cells[c,r], c,r, grid_center, false);
 				}
@@ -256,7 +256,7 @@ namespace Ralvelia
 				
 				if(c.special > 0)
 				{
-					if(c.special == 4)
+					if(c.special == RUI.SPAWN_FOUR_BLOCK)
 					{
 						s *= 0.9f;
 						c_ = BaseColor2(c.c_idx);
@@ -378,7 +378,7 @@ namespace Ralvelia
 				{
 					s *= 0.9f;
 					c_ = BaseColor2(c.c_idx);
-					if(c.special == 4)
+					if(c.special == RUI.SPAWN_FOUR_BLOCK)
 					{
 						DrawQuadUI(pos, s,s, c_, 1f, 49, EdgeFade.NONE);
 
@@ -453,11 +453,11 @@ namespace Ralvelia
 
 		public void DrawGridAdd ()
 		{
-			Vector2 grid_center = Vector2.right * -180*1 + Vector2.up * 180*1;
+			Vector2 grid_center = Vector2.right * -GMGRID_SZ*2 + Vector2.up * GMGRID_SZ*2;
 
-			for(int c = 0; c < 5; c++)
+			for(int c = 0; c < Grid.MAX_COLUMNS; c++)
 			{
-				for(int r = 0; r < 5; r++)
+				for(int r = 0; r < Grid.MAX_ROWS; r++)
 				{
 					DrawSoloBlockAdd(grid.cells[c,r], c,r, grid_center, false);
 				}

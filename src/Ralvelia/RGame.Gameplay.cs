@@ -59,8 +59,8 @@ namespace Ralvelia {
 
                         if (menu_selection >= 100) {
 		                    int p = menu_selection - 100;
-		                    gs_row = p % 5;
-		                    gs_col = p / 5;
+		                    gs_row = p % Grid.MAX_ROWS;
+		                    gs_col = p / Grid.MAX_ROWS;
                         }
 
                         if (InputPressComplete(RUI.RELEASE_PAUSE)) {
@@ -501,10 +501,10 @@ namespace Ralvelia {
                         audio.StopMusic();
                         break;
                     case 1:
-                        PlayMusicTrack(2, false);
+                        PlayMusicTrack((int)MusicClip.FIRE, false);
                         break;
                     case 2:
-                        PlayMusicTrack(1, false);
+                        PlayMusicTrack((int)MusicClip.ICE, false);
                         break;
                 }
         }
@@ -524,7 +524,7 @@ namespace Ralvelia {
         public void MakeGamePause() {
             if (paused == false) {
                 paused = true;
-                pause_state = 0;
+                pause_state = RUI.PAUSE_STATE_OPENING;
                 pause_timer = 0;
                 ui_manager[UIHeader.UH_GAME].DestroyType(UIElementType.GAME_SCORE);
                 ui_manager[UIHeader.UH_POP_FOR_SPACE].DestroyType(UIElementType.POPUP_SCORE);
@@ -564,7 +564,7 @@ namespace Ralvelia {
             pause_timer += FRAMETIME_ACTUAL;
             switch (pause_state) {
                 case RUI.PAUSE_STATE_OPENING:
-                    if (pause_timer > 0.5f) {
+                    if (pause_timer > FADE_TIME) {
                         if (ui_manager[UIHeader.UH_OVERLAY].TypeExists(UIElementType.PAUSE) == false) {
                             ui_manager[UIHeader.UH_OVERLAY].CreateUIElement(
                                 SCREEN_CENTER,
@@ -580,7 +580,7 @@ namespace Ralvelia {
                     }
                     break;
                 case RUI.PAUSE_STATE_MENU:
-                    if (InputPressComplete(0)) {
+                    if (InputPressComplete(RUI.RELEASE_CONTINUE)) {
                         Debug.Log("PUSHED PAUSE BUTTON: " + menu_selection);
                         switch (menu_selection) {
                             case RUI.RELEASE_CONTINUE: {
@@ -674,25 +674,25 @@ namespace Ralvelia {
                     }
                     break;
                 case RUI.PAUSE_STATE_CLOSING:
-                    if (pause_timer > 0.5f) {
+                    if (pause_timer > FADE_TIME) {
                         MakeGameUnPause();
                     }
                     break;
                 case RUI.PAUSE_STATE_CLEANUP:
                     ParticlesUpdate();
-                    if (pause_timer > 0.5f) {
+                    if (pause_timer > FADE_TIME) {
                         paused = false;
-                        pause_state = 0;
+                        pause_state = RUI.PAUSE_STATE_OPENING;
                         sub_state = GameplayState.INIT;
                         state_timer = 0;
                         next_game_state = GameState.GS_GAMEPLAY;
                     }
                     break;
                 case RUI.PAUSE_STATE_DESTROY:
-                    if (pause_timer > 0.5f) {
+                    if (pause_timer > FADE_TIME) {
                         Debug.Log("Going to main menu");
                         GSSSave();
-                        pause_state = 0;
+                        pause_state = RUI.PAUSE_STATE_OPENING;
                         sub_state = GameplayState.INIT;
                         state_timer = 0;
                         next_game_state = GameState.GS_MAIN_MENU;
@@ -754,9 +754,9 @@ namespace Ralvelia {
             float fsc = scale * FONT_SCALE;
             float yfsc = fsc * 0.8f;
             switch (so) {
-                case StringOffset.CENTER: position.x -= (s_len - 1) * 0.5f * 45f * scale; break;
-                case StringOffset.LEFT: position.x += 45f * 0.5f * scale; break;
-                case StringOffset.RIGHT: position.x -= (s_len - 1 + 0.5f) * 45f * scale; break;
+                case StringOffset.CENTER: position.x -= (s_len - 1) * 0.5f * FONT_SPACING * scale; break;
+                case StringOffset.LEFT: position.x += FONT_SPACING * 0.5f * scale; break;
+                case StringOffset.RIGHT: position.x -= (s_len - 1 + 0.5f) * FONT_SPACING * scale; break;
             }
             for (int i = 0; i < s_len; i++) {
                 tex = GetTexFromChar(s[i],outline);
@@ -787,7 +787,7 @@ namespace Ralvelia {
 
                     quadIndex++;
                 }
-                position.x += 45f * scale;
+                position.x += FONT_SPACING * scale;
             }
         }
 
@@ -838,8 +838,8 @@ namespace Ralvelia {
                     next_size[i] = 0f;
 				}
 
-				for ( int g_id = 0 ; g_id < 5 ; g_id++ ) {
-					for ( int g_id2 = 0 ; g_id2 < 5 ; g_id2++ ) {
+				for ( int g_id = 0 ; g_id < Grid.MAX_COLUMNS ; g_id++ ) {
+					for ( int g_id2 = 0 ; g_id2 < Grid.MAX_ROWS ; g_id2++ ) {
 						if ( gss.cell_type[g_id,g_id2] != CellType.EMPTY ) {
 							grid.cells[g_id , g_id2].type = gss.cell_type[g_id , g_id2];
 							grid.cells[g_id , g_id2].special = gss.cell_special[g_id , g_id2];
@@ -869,8 +869,8 @@ namespace Ralvelia {
 				gss.next_color[i] = next_color[i];
 			}
 
-			for ( int g_id = 0 ; g_id < 5 ; g_id++ ) {
-				for ( int g_id2 = 0 ; g_id2 < 5 ; g_id2++ ) {
+			for ( int g_id = 0 ; g_id < Grid.MAX_COLUMNS ; g_id++ ) {
+				for ( int g_id2 = 0 ; g_id2 < Grid.MAX_ROWS ; g_id2++ ) {
 					gss.cell_color[g_id , g_id2] = grid.cells[g_id , g_id2].c_idx;
 					gss.cell_special[g_id , g_id2] = grid.cells[g_id , g_id2].special;
 					gss.cell_type[g_id , g_id2] = grid.cells[g_id , g_id2].type;
@@ -902,7 +902,7 @@ namespace Ralvelia {
             for (int i = 0; i < NUM_SCORES; i++) {
                 high_scores[i] = LocalGetLong("HS" + i,high_scores[i]);
             }
-            for (int i = 0; i < 5; i++) {
+            for (int i = 0; i < NUM_MOVES; i++) {
                 high_moves[i] = LocalGetInt("HM" + i,high_moves[i]);
             }
             gss.saved = LocalGetBool("G_SV",gss.saved);
@@ -916,8 +916,8 @@ namespace Ralvelia {
             for (int i = 0; i < next_color.Length; i++) {
                 gss.next_color[i] = LocalGetInt("GNC" + i,gss.next_color[i]);
             }
-            for (int i = 0; i < 5; i++) {
-                for (int j = 0; j < 5; j++) {
+            for (int i = 0; i < Grid.MAX_COLUMNS; i++) {
+                for (int j = 0; j < Grid.MAX_ROWS; j++) {
                     gss.cell_color[i,j] = LocalGetInt("GCC" + i + j,gss.cell_color[i,j]);
                     gss.cell_special[i,j] = LocalGetInt("GCS" + i + j,gss.cell_special[i,j]);
                     gss.cell_type[i,j] = (CellType)LocalGetInt("GCT" + i + j,(int)gss.cell_type[i,j]);

@@ -502,7 +502,7 @@ namespace Ralvelia
 
         public int AddHighMove(int mv_scr)
         {
-            for (int i = 0; i < 5; i++)
+            for (int i = 0; i < NUM_MOVES; i++)
             {
                 if (mv_scr > high_moves[i])
                 {
@@ -582,10 +582,10 @@ namespace Ralvelia
         {
             GameServices.SetAchievementComplete(id);
             Debug.Log("ACHIEVEMENT COMPLETE: " + s);
-            int uiIndex = ui_manager[2].CreateUIElement(Vector2.up * -472.5f, 8000, UIElementType.POPUP_ACHIEVEMENT, s);
-            ui_manager[2].ui_element[uiIndex].death_timer = 5f;
-            ui_manager[2].ui_element[uiIndex].anim_state3 = achieve_timer;
-            ui_manager[2].ui_element[uiIndex].flash = true;
+            int uiIndex = ui_manager[UIHeader.UH_OVERLAY].CreateUIElement(Vector2.up * -472.5f, 8000, UIElementType.POPUP_ACHIEVEMENT, s);
+            ui_manager[UIHeader.UH_OVERLAY].ui_element[uiIndex].death_timer = 5f;
+            ui_manager[UIHeader.UH_OVERLAY].ui_element[uiIndex].anim_state3 = achieve_timer;
+            ui_manager[UIHeader.UH_OVERLAY].ui_element[uiIndex].flash = true;
             achieve_timer += 5.5f;
         }
 
@@ -664,21 +664,21 @@ namespace Ralvelia
             {
                 touch_down_pos = mouse_position;
             }
-            else if (mouse_frames > 1 && sub_state == 2 && allow_swipe)
+            else if (mouse_frames > 1 && sub_state == GameplayState.PLAY_GAME && allow_swipe)
             {
                 if (!swiped)
                 {
                     touch_down_pos = touch_down_pos * 0.995f + mouse_position * 0.005f;
                     if (Mathf.Abs(d.y) > Mathf.Abs(d.x) * 2f && Mathf.Abs(d.y) > 10f)
                     {
-                        preview_offset.y = preview_offset.y * 0.8f + Mathf.Clamp(d.y, -90f, GMGRID_SZ) * 0.2f;
-                        preview_dir = (d.y <= 0f) ? 1 : 2;
+                        preview_offset.y = preview_offset.y * 0.8f + Mathf.Clamp(d.y, -GMGRID_SZ, GMGRID_SZ) * 0.2f;
+                        preview_dir = (d.y <= 0f) ? RUI.DIR_UP : RUI.DIR_DOWN;
                         preview_offset.x = 0f;
                     }
                     else if (Mathf.Abs(d.x) > Mathf.Abs(d.y) * 2f && Mathf.Abs(d.x) > 10f)
                     {
-                        preview_offset.x = preview_offset.x * 0.8f + Mathf.Clamp(d.x, -90f, GMGRID_SZ) * 0.2f;
-                        preview_dir = (d.x <= 0f) ? 4 : 8;
+                        preview_offset.x = preview_offset.x * 0.8f + Mathf.Clamp(d.x, -GMGRID_SZ, GMGRID_SZ) * 0.2f;
+                        preview_dir = (d.x <= 0f) ? RUI.DIR_LEFT : RUI.DIR_RIGHT;
                         preview_offset.y = 0f;
                     }
                     else
@@ -692,27 +692,27 @@ namespace Ralvelia
                     preview_offset *= PREVIEW_DROP;
                 }
             }
-            else if (mouse_up && sub_state == 2 && allow_swipe)
+            else if (mouse_up && sub_state == GameplayState.PLAY_GAME && allow_swipe)
             {
                 if (d.x > SWIPE_DIST && Mathf.Abs(d.y) < d.x * 0.5f)
                 {
                     swiped = true;
-                    swipe_dir = 8;
+                    swipe_dir = RUI.DIR_RIGHT;
                 }
                 else if (d.x < -SWIPE_DIST && Mathf.Abs(d.y) < -d.x * 0.5f)
                 {
                     swiped = true;
-                    swipe_dir = 4;
+                    swipe_dir = RUI.DIR_LEFT;
                 }
                 else if (d.y > SWIPE_DIST && Mathf.Abs(d.x) < d.y * 0.5f)
                 {
                     swiped = true;
-                    swipe_dir = 2;
+                    swipe_dir = RUI.DIR_DOWN;
                 }
                 else if (d.y < -SWIPE_DIST && Mathf.Abs(d.x) < -d.y * 0.5f)
                 {
                     swiped = true;
-                    swipe_dir = 1;
+                    swipe_dir = RUI.DIR_UP;
                 }
             }
             else

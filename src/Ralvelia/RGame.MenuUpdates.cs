@@ -140,15 +140,15 @@ namespace Ralvelia
 			{
 				case 0:		// Setup the UI
 					ResetInput();
-                    if (!ui_manager[0].TypeExists(UIElementType.TITLE))
+                    if (!ui_manager[UIHeader.UH_GAME].TypeExists(UIElementType.TITLE))
                     {
-                        ui_manager[0].CreateUIElement(Vector2.up * -472.5f, 5000, UIElementType.TITLE);
+                        ui_manager[UIHeader.UH_GAME].CreateUIElement(Vector2.up * -472.5f, RUI.DEPTH_TITLE, UIElementType.TITLE);
                     }
 					Debug.Log( "Main Menu" );
 					state_timer = 0;
 					menu_selection = -1;
 
-					PlayMusicTrack( 0, false );
+					PlayMusicTrack( (int)MusicClip.MENU, false );
 
 					if( GameServices.IsTrialMode() && trial_complete == true )
 					{
@@ -158,12 +158,12 @@ namespace Ralvelia
 					}
 					else if( rate_the_game_done == false && 2500 <= achievements.achieve_value[(int)Achievements.Types.BLOCKS] )
 					{
-						ui_manager[2].CreateUIElement( cur_screen_center, 4000, UIElementType.RATE_GAME );
+						ui_manager[UIHeader.UH_OVERLAY].CreateUIElement( cur_screen_center, 4000, UIElementType.RATE_GAME );
 						sub_state = 10;
 					}
 					else
 					{
-						ui_manager[2].CreateUIElement( cur_screen_center, 4000, UIElementType.MAIN_MENU );
+						ui_manager[UIHeader.UH_OVERLAY].CreateUIElement( cur_screen_center, 4000, UIElementType.MAIN_MENU );
 						sub_state = 1;
 
 						MoreGames.MaybeShowNews( 2 );
@@ -180,35 +180,35 @@ namespace Ralvelia
 								// Going to gameplay
 								sub_state = 2;
 								state_timer = 0;
-								ui_manager[2].DestroyAll();
+								ui_manager[UIHeader.UH_OVERLAY].DestroyAll();
 								audio.PlayCue( UnityAudioLayer.SfxType.BUTTON, 1f, 0 );
 							break;
 							case 1:
 								// Going to high scores
 								sub_state = 4;
 								state_timer = 0;
-								ui_manager[2].DestroyAll();
+								ui_manager[UIHeader.UH_OVERLAY].DestroyAll();
 								audio.PlayCue( UnityAudioLayer.SfxType.BUTTON, 1f, 0 );
 							break;
 							case 2:
 								// Going to achievements
 								sub_state = 5;
 								state_timer = 0;
-								ui_manager[2].DestroyAll();
+								ui_manager[UIHeader.UH_OVERLAY].DestroyAll();
 								audio.PlayCue( UnityAudioLayer.SfxType.BUTTON, 1f, 0 );
 							break;
 							case 3:
 								// Going to options
 								sub_state = 3;
 								state_timer = 0;
-								ui_manager[2].DestroyAll();
+								ui_manager[UIHeader.UH_OVERLAY].DestroyAll();
 								audio.PlayCue( UnityAudioLayer.SfxType.BUTTON, 1f, 0 );
 							break;
 							case 4:
 								// Going to more games
 								sub_state = 6;
 								state_timer = 0;
-								ui_manager[2].DestroyAll();
+								ui_manager[UIHeader.UH_OVERLAY].DestroyAll();
 								audio.PlayCue( UnityAudioLayer.SfxType.BUTTON, 1f, 0 );
 							break;
 							case 10:
@@ -219,11 +219,11 @@ namespace Ralvelia
 					}
 				break;
 				case 2: // Going to gameplay
-					if( state_timer > 0.5f )
+					if( state_timer > FADE_TIME )
 					{
 						sub_state = 0;
 						state_timer = 0;
-						if( achievements.achieve_value[1] < 20 && new_game == true )
+						if( achievements.achieve_value[RUI.ACH_SWIPE_START] < 20 && new_game == true )
 						{
 							howto_gameplay = true;
 							next_game_state = GameState.GS_HOW_TO_PLAY;
@@ -235,7 +235,7 @@ namespace Ralvelia
 					}
 				break;
 				case 3: // Options Transition
-					if( state_timer > 0.5f )
+					if( state_timer > FADE_TIME )
 					{
 						sub_state = 0;
 						state_timer = 0;
@@ -243,7 +243,7 @@ namespace Ralvelia
 					}
 				break;
 				case 4: // High Scores Transition
-					if( state_timer > 0.5f )
+					if( state_timer > FADE_TIME )
 					{
 						sub_state = 0;
 						state_timer = 0;
@@ -251,7 +251,7 @@ namespace Ralvelia
 					}
 				break;
 				case 5: // Achievements Transition
-					if( state_timer > 0.5f )
+					if( state_timer > FADE_TIME )
 					{
 						sub_state = 0;
 						state_timer = 0;
@@ -259,7 +259,7 @@ namespace Ralvelia
 					}
 				break;
 				case 6: // More Games Transition
-					if( state_timer > 0.5f )
+					if( state_timer > FADE_TIME )
 					{
 						sub_state = 0;
 						state_timer = 0;
@@ -276,21 +276,21 @@ namespace Ralvelia
 								rate_the_game_done = true;
 								sub_state = 11;
 								state_timer = 0;
-								ui_manager[2].DestroyAll();
+								ui_manager[UIHeader.UH_OVERLAY].DestroyAll();
 								audio.PlayCue( UnityAudioLayer.SfxType.BUTTON, 1f, 0 );
 							break;
 							case 1:
 								rate_the_game_done = true;
 								sub_state = 11;
 								state_timer = 0;
-								ui_manager[2].DestroyAll();
+								ui_manager[UIHeader.UH_OVERLAY].DestroyAll();
 								audio.PlayCue( UnityAudioLayer.SfxType.BUTTON, 1f, 0 );
 							break;
 						}
 					}
 				break;
 				case 11: // Rate Game Transition
-					if( state_timer > 0.5f )
+					if( state_timer > FADE_TIME )
 					{
 						sub_state = 0;
 						state_timer = 0;
@@ -334,11 +334,11 @@ namespace Ralvelia
 			switch( sub_state )
 			{
 				case 0:		// Setup the UI
-					if( state_timer > 0.5f )
+					if( state_timer > FADE_TIME )
 					{
 						ResetInput();
                     
-                        ui_manager[2].CreateUIElement( SCREEN_CENTER, 4000, UIElementType.GAMEOVER );
+                        ui_manager[UIHeader.UH_OVERLAY].CreateUIElement( SCREEN_CENTER, 4000, UIElementType.GAMEOVER );
 						sub_state = 1;
 						state_timer = 0;
 						menu_selection = -1;
@@ -358,14 +358,14 @@ namespace Ralvelia
 								// Going back to gameplay
 								sub_state = 2;
 								state_timer = 0;
-								ui_manager[2].DestroyAll();
+								ui_manager[UIHeader.UH_OVERLAY].DestroyAll();
 								audio.PlayCue( UnityAudioLayer.SfxType.BUTTON, 1f, 0 );
 							break;
 							case 10:
 								// Going to the main menu
 								sub_state = 3;
 								state_timer = 0;
-								ui_manager[2].DestroyAll();
+								ui_manager[UIHeader.UH_OVERLAY].DestroyAll();
 								audio.PlayCue( UnityAudioLayer.SfxType.BUTTON, 1f, 0 );
 							break;
 						}
@@ -373,7 +373,7 @@ namespace Ralvelia
 				break;
 				
 				case 2: // Going back to gameplay
-					if( state_timer > 0.5f )
+					if( state_timer > FADE_TIME )
 					{
 						sub_state = 0;
 						state_timer = 0;
@@ -381,7 +381,7 @@ namespace Ralvelia
 					}
 				break;
 				case 3: // Going back to the main menu
-					if( state_timer > 0.5f )
+					if( state_timer > FADE_TIME )
 					{
 						sub_state = 0;
 						state_timer = 0;
@@ -405,7 +405,7 @@ namespace Ralvelia
 			{
 				case 0:		// Setup the UI
 					ResetInput();
-                    ui_manager[2].CreateUIElement( SCREEN_CENTER, 4000, UIElementType.ADVANCED );
+                    ui_manager[UIHeader.UH_OVERLAY].CreateUIElement( SCREEN_CENTER, 4000, UIElementType.ADVANCED );
 					sub_state = 1;
 					state_timer = 0;
 					menu_selection = -1;
@@ -434,7 +434,7 @@ namespace Ralvelia
 								// Going back to options
 								sub_state = 2;
 								state_timer = 0;
-								ui_manager[2].DestroyAll();
+								ui_manager[UIHeader.UH_OVERLAY].DestroyAll();
 								audio.PlayCue( UnityAudioLayer.SfxType.BUTTON, 1f, 0 );
 							break;
 						}
@@ -442,7 +442,7 @@ namespace Ralvelia
 				break;
 
 				case 2: // Quit with exit animation
-					if( state_timer > 0.5f )
+					if( state_timer > FADE_TIME )
 					{
 						sub_state = 0;
 						state_timer = 0;
@@ -466,13 +466,13 @@ namespace Ralvelia
 			{
 				case 0:		// Setup the UI
 					ResetInput();
-                    ui_manager[2].CreateUIElement( SCREEN_CENTER, 4000, UIElementType.OPTIONS );
+                    ui_manager[UIHeader.UH_OVERLAY].CreateUIElement( SCREEN_CENTER, 4000, UIElementType.OPTIONS );
 					sub_state = 1;
 					state_timer = 0;
 					menu_selection = -1;
 				break;
 				case 1: // Menu loop
-					if( InputPressComplete(10) )
+					if( InputPressComplete(RUI.RELEASE_MAIN_MENU) )
 					{
 						switch( menu_selection )
 						{
@@ -480,17 +480,17 @@ namespace Ralvelia
 								// Going to how to play
 								sub_state = 3;
 								state_timer = 0;
-								ui_manager[2].DestroyAll();
+								ui_manager[UIHeader.UH_OVERLAY].DestroyAll();
 								audio.PlayCue( UnityAudioLayer.SfxType.BUTTON, 1f, 0 );
 							break;
 
-							case 1:
+							case RUI.RELEASE_SFX:
 								opt_sfx_volume = (opt_sfx_volume + 1) % 5;
 								ResetSound();
 								audio.PlayCue( UnityAudioLayer.SfxType.TOGGLE, 1f, 0 );
 							break;
 							
-							case 2:
+							case RUI.RELEASE_MUSIC:
 								opt_music_volume = (opt_music_volume + 1) % 5;
 								ResetSound();
 								if( opt_music_volume == 0 )
@@ -504,35 +504,35 @@ namespace Ralvelia
 								audio.PlayCue( UnityAudioLayer.SfxType.TOGGLE, 1f, 0 );
 							break;
 							
-							case 11:
+							case RUI.RELEASE_MUSIC_1:
 								opt_music_track = 1;
 								PlayGameplayMusic();
 								audio.PlayCue( UnityAudioLayer.SfxType.TOGGLE, 1f, 0 );
 							break;
-							case 12:
+							case RUI.RELEASE_MUSIC_2:
 								opt_music_track = 2;
 								PlayGameplayMusic();
 								audio.PlayCue( UnityAudioLayer.SfxType.TOGGLE, 1f, 0 );
 							break;
 							
-							case 13:
+							case RUI.RELEASE_BG_LIGHT:
 								opt_dark_bg = false;
 								UpdateBGColors();
 								audio.PlayCue( UnityAudioLayer.SfxType.TOGGLE, 1f, 0 );
 							break;
-							case 14:
+							case RUI.RELEASE_BG_DARK:
 								opt_dark_bg = true;
 								UpdateBGColors();
 								audio.PlayCue( UnityAudioLayer.SfxType.TOGGLE, 1f, 0 );
 							break;
 							
-							case 3:
-							case 4:
-							case 5:
-							case 6:
-							case 7:
-							case 8:
-								color_idx = (menu_selection-3);
+							case RUI.RELEASE_COLOR1:
+							case RUI.RELEASE_COLOR2:
+							case RUI.RELEASE_COLOR3:
+							case RUI.RELEASE_COLOR4:
+							case RUI.RELEASE_COLOR5:
+							case RUI.RELEASE_COLOR6:
+								color_idx = (menu_selection-RUI.RELEASE_COLOR1);
 								audio.PlayCue( UnityAudioLayer.SfxType.TOGGLE, 1f, 0 );
 							break;
 							
@@ -540,22 +540,22 @@ namespace Ralvelia
 								// Going to advanced
 								sub_state = 4;
 								state_timer = 0;
-								ui_manager[2].DestroyAll();
+								ui_manager[UIHeader.UH_OVERLAY].DestroyAll();
 								audio.PlayCue( UnityAudioLayer.SfxType.BUTTON, 1f, 0 );
 							break;
 
-							case 10:
+							case RUI.RELEASE_MAIN_MENU:
 								// Returning to the main menu
 								sub_state = 2;
 								state_timer = 0;
-								ui_manager[2].DestroyAll();
+								ui_manager[UIHeader.UH_OVERLAY].DestroyAll();
 								audio.PlayCue( UnityAudioLayer.SfxType.BUTTON, 1f, 0 );
 							break;
 						}
 					}
 				break;
 				case 2: // Quit with exit animation
-					if( state_timer > 0.5f )
+					if( state_timer > FADE_TIME )
 					{
 						sub_state = 0;
 						state_timer = 0;
@@ -563,7 +563,7 @@ namespace Ralvelia
 					}
 				break;
 				case 3: // Going to the how to play screen
-					if( state_timer > 0.5f )
+					if( state_timer > FADE_TIME )
 					{
 						sub_state = 0;
 						state_timer = 0;
@@ -571,7 +571,7 @@ namespace Ralvelia
 					}
 				break;
 				case 4: // Going to the advanced options screen
-					if( state_timer > 0.5f )
+					if( state_timer > FADE_TIME )
 					{
 						sub_state = 0;
 						state_timer = 0;
@@ -595,7 +595,7 @@ namespace Ralvelia
 			{
 				case 0:		// Setup the UI
 					ResetInput();
-                    ui_manager[2].CreateUIElement( SCREEN_CENTER, 4000, UIElementType.ACHIEVEMENTS );
+                    ui_manager[UIHeader.UH_OVERLAY].CreateUIElement( SCREEN_CENTER, 4000, UIElementType.ACHIEVEMENTS );
 					sub_state = 1;
 					state_timer = 0;
 					menu_selection = -1;
@@ -614,14 +614,14 @@ namespace Ralvelia
 								// Returning to the main menu
 								sub_state = 2;
 								state_timer = 0;
-								ui_manager[2].DestroyAll();
+								ui_manager[UIHeader.UH_OVERLAY].DestroyAll();
 								audio.PlayCue( UnityAudioLayer.SfxType.BUTTON, 1f, 0 );
 							break;
 						}
 					}
 				break;
 				case 2: // Going back to the main menu
-					if( state_timer > 0.5f )
+					if( state_timer > FADE_TIME )
 					{
 						sub_state = 0;
 						state_timer = 0;
@@ -645,7 +645,7 @@ namespace Ralvelia
 			{
 				case 0:		// Setup the UI
 					ResetInput();
-                    ui_manager[2].CreateUIElement( SCREEN_CENTER, 4000, UIElementType.HIGH_SCORES );
+                    ui_manager[UIHeader.UH_OVERLAY].CreateUIElement( SCREEN_CENTER, 4000, UIElementType.HIGH_SCORES );
 					sub_state = 1;
 					state_timer = 0;
 					menu_selection = -1;
@@ -664,14 +664,14 @@ namespace Ralvelia
 								// Returning to the main menu
 								sub_state = 2;
 								state_timer = 0;
-								ui_manager[2].DestroyAll();
+								ui_manager[UIHeader.UH_OVERLAY].DestroyAll();
 								audio.PlayCue( UnityAudioLayer.SfxType.BUTTON, 1f, 0 );
 							break;
 						}
 					}
 				break;
 				case 2: // Going back to the main menu
-					if( state_timer > 0.5f )
+					if( state_timer > FADE_TIME )
 					{
 						sub_state = 0;
 						state_timer = 0;
@@ -695,7 +695,7 @@ namespace Ralvelia
             {
                 case 0: // Setup the UI
                     ResetInput();
-                    ui_manager[2].CreateUIElement(SCREEN_CENTER, 4000, UIElementType.HOW_TO_PLAY);
+                    ui_manager[UIHeader.UH_OVERLAY].CreateUIElement(SCREEN_CENTER, 4000, UIElementType.HOW_TO_PLAY);
                     sub_state = 1;
                     state_timer = 0;
                     menu_selection = -1;
@@ -709,14 +709,14 @@ namespace Ralvelia
                                 // Leaving the how to play screen
                                 sub_state = 2;
                                 state_timer = 0;
-                                ui_manager[2].DestroyAll();
+                                ui_manager[UIHeader.UH_OVERLAY].DestroyAll();
                                 audio.PlayCue(UnityAudioLayer.SfxType.BUTTON, 1f, 0);
                                 break;
                         }
                     }
                     break;
                 case 2: // Quit with exit animation
-                    if (state_timer > 0.5f)
+                    if (state_timer > FADE_TIME)
                     {
                         sub_state = 0;
                         state_timer = 0;
@@ -743,7 +743,7 @@ namespace Ralvelia
 			{
 				case 0:		// Setup the UI
 					ResetInput();
-                    ui_manager[2].CreateUIElement( SCREEN_CENTER, 4000, UIElementType.MORE_GAMES );
+                    ui_manager[UIHeader.UH_OVERLAY].CreateUIElement( SCREEN_CENTER, 4000, UIElementType.MORE_GAMES );
 					sub_state = 1;
 					state_timer = 0;
 					menu_selection = -1;
@@ -771,14 +771,14 @@ namespace Ralvelia
 								// Returning to the main menu
 								sub_state = 2;
 								state_timer = 0;
-								ui_manager[2].DestroyAll();
+								ui_manager[UIHeader.UH_OVERLAY].DestroyAll();
 								audio.PlayCue( UnityAudioLayer.SfxType.BUTTON, 1f, 0 );
 							break;
 						}
 					}
 				break;
 				case 2: // Going back to the main menu
-					if( state_timer > 0.5f )
+					if( state_timer > FADE_TIME )
 					{
 						sub_state = 0;
 						state_timer = 0;
@@ -796,18 +796,18 @@ namespace Ralvelia
 		{
 			camera.Update();
 			
-			ui_manager[0].Update( true );
-            ui_manager[1].Update( true );
-            ui_manager[2].Update( true );
+			ui_manager[UIHeader.UH_GAME].Update( true );
+            ui_manager[UIHeader.UH_POP_FOR_SPACE].Update( true );
+            ui_manager[UIHeader.UH_OVERLAY].Update( true );
 
 			BackgroundUpdate();
 		}
 
 		public void DestroyAllUI()
 		{
-			ui_manager[2].DestroyAll();
-            ui_manager[1].DestroyAll();
-            ui_manager[0].DestroyAll();
+			ui_manager[UIHeader.UH_OVERLAY].DestroyAll();
+            ui_manager[UIHeader.UH_POP_FOR_SPACE].DestroyAll();
+            ui_manager[UIHeader.UH_GAME].DestroyAll();
 		}
 	}
 }

@@ -1,4 +1,3 @@
-using System;
 using UnityEngine;
 
 namespace Ralvelia
@@ -33,7 +32,7 @@ namespace Ralvelia
 			{
 				LocalSetLong ("HS" + i.ToString (), high_scores [i]);
 			}
-			for(int i = 0; i < 5; ++i)
+			for(int i = 0; i < NUM_MOVES; ++i)
 			{
 				LocalSetInt ("HM" + i.ToString (), high_moves [i]);
 			}
@@ -49,9 +48,9 @@ namespace Ralvelia
 
 			for (int i = 0; i < next_color.Length; ++i)
 				LocalSetInt ("GNC" + i.ToString (), gss.next_color [i]);
-			for (int col = 0; col < 5; ++col)
+			for (int col = 0; col < Grid.MAX_COLUMNS; ++col)
 			{
-				for (int row = 0; row < 5; ++row)
+				for (int row = 0; row < Grid.MAX_ROWS; ++row)
 				{
 					LocalSetInt ("GCC" + col.ToString () + row.ToString (), gss.cell_color[col,row]);
 					LocalSetInt ("GCS" + col.ToString () + row.ToString (), gss.cell_special[col,row]);
@@ -271,15 +270,15 @@ namespace Ralvelia
 		public int spawn5;
 		public int grid_spawns;
 		public int[] next_color = { -1, -1, -1, -1, -1, -1 };
-		public int[,] cell_color = new int[5, 5];
-		public int[,] cell_special = new int[5, 5];
-		public CellType[,] cell_type = new CellType[5, 5];
+		public int[,] cell_color = new int[Grid.MAX_COLUMNS, Grid.MAX_ROWS];
+		public int[,] cell_special = new int[Grid.MAX_COLUMNS, Grid.MAX_ROWS];
+		public CellType[,] cell_type = new CellType[Grid.MAX_COLUMNS, Grid.MAX_ROWS];
 
 		public GridSaveState()
 		{
-			for(int i = 0; i < 5; ++i)
+			for(int i = 0; i < Grid.MAX_COLUMNS; ++i)
 			{
-				for(int j = 0; j < 5; ++j)
+				for(int j = 0; j < Grid.MAX_ROWS; ++j)
 				{
 					cell_color[i,j] = 0;
 					cell_special[i,j] = 0;
@@ -318,7 +317,7 @@ namespace Ralvelia
 			anim_spawn = 1.0f;
 			game.grid_wobble[col,row] = UnityEngine.Random.Range(1.5f,3);
 			game.grid_expand[col,row] = 0;
-			game.audio.PlayCuePos(23, col, 0.4f, 0.15f * game.spawn_frames - 0.5f, false);
+			game.audio.PlayCuePos((int)SoundEffect.SPAWN, col, 0.4f, 0.15f * game.spawn_frames - 0.5f, false);
 
 			if(!game.loading)
 			{
@@ -330,7 +329,7 @@ namespace Ralvelia
 				}
 				else if(type == CellType.CROSS)
 				{
-					game.ring_fg.CreateRingRotated(50, -1,	pos,	0,	(float)Math.PI / 4.0f,	0,	30.8f,	0.2f,	25,	-0.5f,	game.BaseColor2(c_idx), game.BaseColor4(c_idx),	2.0f);
+					game.ring_fg.CreateRingRotated(50, -1,	pos,	0,	RGame.DEGREES_45,	0,	30.8f,	0.2f,	25,	-0.5f,	game.BaseColor2(c_idx), game.BaseColor4(c_idx),	2.0f);
 				}
 			}
 		}
@@ -341,9 +340,9 @@ namespace Ralvelia
 			float s = 38.7f;
 			Vector2 p = game.GridPos(col, row);
 			if(game.opt_dark_bg)
-				game.ring_bg.CreateRing(50, -1, p - Grid.drop_dir * 90f, 0, s, s, 0, 0, s *  0.25f, -0.25f, game.BaseColor0(c_idx), game.BaseColor0(c_idx) * 0.6f, 2.0f);
+				game.ring_bg.CreateRing(50, -1, p - Grid.drop_dir * RGame.GMGRID_SZ, 0, s, s, 0, 0, s *  0.25f, -0.25f, game.BaseColor0(c_idx), game.BaseColor0(c_idx) * 0.6f, 2.0f);
 			else
-				game.ring_bg.CreateRing(50, -1, p - Grid.drop_dir * 90f, 0, s, s, 0, 0, s *  0.25f, -0.25f, game.BaseColor3(c_idx), game.BaseColor5(c_idx), 2.0f);
+				game.ring_bg.CreateRing(50, -1, p - Grid.drop_dir * RGame.GMGRID_SZ, 0, s, s, 0, 0, s *  0.25f, -0.25f, game.BaseColor3(c_idx), game.BaseColor5(c_idx), 2.0f);
 		}
 
 		public void Copy(Cell clone)
@@ -372,8 +371,8 @@ namespace Ralvelia
 					game.particle_bg.CreateBoxBlast(pos, 50, -1, 0, 3, 25, 0.05f, 0.15f, 0.001f,  15.4f, 0.01f, game.BaseColor0(c_idx), game.BaseColor1(c_idx), 0.5f, 0.5f, 0.7f, 1.0f);
 					game.ring_bg.CreateRingSimple(50, -1, pos, 0,   41.8f, -0.05f,    20, -0.4f, game.BaseColor0(c_idx), game.BaseColor1(c_idx), 0.5f);
 
-					game.achievements.AchieveAdd(0);
-					game.audio.PlayCuePos(10, col, 0.7f, -0.2f + game.blocks_bonus * 0.035f, false);
+					game.achievements.AchieveAdd((int)Achievements.Types.BLOCKS);
+					game.audio.PlayCuePos((int)SoundEffect.BLOCK_DESTROY, col, 0.7f, -0.2f + game.blocks_bonus * 0.035f, false);
 					game.grid.AddBonus(col, row, post_bonus, true);
 					game.blocks_bonus += post_bonus;
 				}
@@ -386,8 +385,8 @@ namespace Ralvelia
 					case CellType.BOMB:
 						if(type == CellType.CROSS)
 						{
-							game.ring_fg.CreateRingRotated(50, -1,	pos,	0,	(float)Math.PI / 4.0f,	0,	26.400002f,	0.2f,	25,	-0.5f,	game.BaseColor4(c_idx), game.BaseColor3(c_idx),	2.0f);
-							game.ring_fg.CreateRingRotated(50, -1,	pos,	0,	(float)Math.PI / 4.0f,	0,	30.8f,	1.0f,	20,	-0.5f,	game.BaseColor4(c_idx), game.BaseColor5(c_idx),	2.0f);
+							game.ring_fg.CreateRingRotated(50, -1,	pos,	0,	RGame.DEGREES_45,	0,	26.400002f,	0.2f,	25,	-0.5f,	game.BaseColor4(c_idx), game.BaseColor3(c_idx),	2.0f);
+							game.ring_fg.CreateRingRotated(50, -1,	pos,	0,	RGame.DEGREES_45,	0,	30.8f,	1.0f,	20,	-0.5f,	game.BaseColor4(c_idx), game.BaseColor5(c_idx),	2.0f);
 
 							game.particle_fg.CreateBoxBlast(pos, 50, 55, 1.4f, 4, 12, 1.25f, 3.5f, 0.003f,  6.6000004f, 0.01f, game.BaseColor1(c_idx), game.BaseColor2(c_idx), 0.5f, 0.55f, 0.9f, 1.0f);
 							game.particle_bg.CreateSimple(pos, 46, -1, 0, 35.2f, 0.3f, game.BaseColor2(c_idx), game.BaseColor1(c_idx), 0f, 0.7f, 0.8f, 1.0f);
@@ -398,7 +397,7 @@ namespace Ralvelia
 							game.grid.MarkForPostDestroy(col, row+1, false);
 							game.blocks_bonus += 1;
 							game.grid. AddBonus(col, row, 1, false);
-							game.audio.PlayCuePos(2, col, 0.6f, -0.3f + game.blocks_destroyed * 0.045f, false);
+							game.audio.PlayCuePos((int)SoundEffect.CROSS_BLAST, col, 0.6f, -0.3f + game.blocks_destroyed * 0.045f, false);
 							game.camera.PlayShake(CameraShakeType.STEEP_1, 4, false);
 						}
 						else if(type == CellType.BOMB)
@@ -416,8 +415,8 @@ namespace Ralvelia
 							game.grid.DestroyColorPost(c_idx);
 							game.blocks_bonus += 5;
 							game.grid. AddBonus(col, row, 5, false);
-							game.audio.PlayCuePos(29, col, 0.6f, -0.4f  + game.blocks_destroyed * 0.03f, false);
-							game.audio.PlayCuePos(17, col, 1.0f, -0.2f  + game.blocks_destroyed * 0.045f, false);
+							game.audio.PlayCuePos((int)SoundEffect.BOMB_BLAST, col, 0.6f, -0.4f  + game.blocks_destroyed * 0.03f, false);
+							game.audio.PlayCuePos((int)SoundEffect.BOMB_RUMBLE, col, 1.0f, -0.2f  + game.blocks_destroyed * 0.045f, false);
 							game.camera.PlayShake(CameraShakeType.STEEP_2, 6, false);
 						}
 						else
@@ -428,8 +427,8 @@ namespace Ralvelia
 						}
 						game.ring_fg.CreateRingSimple(50, -1, pos, 0,   41.36f, 0.12f,    12, -0.4f, game.BaseColor0(c_idx), game.BaseColor2(c_idx), 3.0f);
 
-						game.achievements.AchieveAdd(0);
-						if(special == 4)
+						game.achievements.AchieveAdd((int)Achievements.Types.BLOCKS);
+						if(special == RUI.SPAWN_FOUR_BLOCK)
 						{
 							game.blocks_bonus += 2;
 							game.grid. AddBonus(col, row, 2, false);
@@ -437,12 +436,12 @@ namespace Ralvelia
 							game.AddRewardColor(c_idx);
 							++game.grid.reward_count;
 							game.camera.PlayShake(CameraShakeType.POWER_1, 5, false);
-							game.achievements.AchieveAdd(2);
-							game.audio.PlayCuePos(18, col, 0.8f, -0.15f + game.blocks_bonus * 0.025f, false);
+							game.achievements.AchieveAdd((int)Achievements.Types.FOUR_BLOCKS);
+							game.audio.PlayCuePos((int)SoundEffect.REWARD_CROSS, col, 0.8f, -0.15f + game.blocks_bonus * 0.025f, false);
 							if(game.tutorial_cross < 1)
 								game.tutorial_cross = 1;
 						}
-						else if(special == 5)
+						else if(special == RUI.SPAWN_FIVE_BLOCK)
 						{
 							game.blocks_bonus += 10;
 							game.grid. AddBonus(col, row, 10, false);
@@ -450,14 +449,14 @@ namespace Ralvelia
 							game.AddRewardColor(c_idx);
 							++game.grid.reward_count;
 							game.camera.PlayShake(CameraShakeType.POWER_3, 10, false);
-							game.achievements.AchieveAdd(3);
-							game.audio.PlayCuePos(16, col, 0.9f, -0.15f + game.blocks_bonus * 0.025f, false);
+							game.achievements.AchieveAdd((int)Achievements.Types.FIVE_BLOCKS);
+							game.audio.PlayCuePos((int)SoundEffect.REWARD_BOMB, col, 0.9f, -0.15f + game.blocks_bonus * 0.025f, false);
 							if(game.tutorial_bomb < 1)
 								game.tutorial_bomb = 1;
 						}
 						else if(type == CellType.NORMAL)
 						{
-							game.audio.PlayCuePos(10, col, 0.7f, -0.3f + game.blocks_destroyed * 0.045f, false);
+							game.audio.PlayCuePos((int)SoundEffect.BLOCK_DESTROY, col, 0.7f, -0.3f + game.blocks_destroyed * 0.045f, false);
 						}
 						break;
 					}

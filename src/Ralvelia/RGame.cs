@@ -120,9 +120,9 @@ namespace Ralvelia
         public string debug_text2 = string.Empty;
         public string debug_text3 = string.Empty;
 
-        public float grid_center = 800.0f;
-        public float[,] grid_wobble = new float[5, 5];
-        public float[,] grid_expand = new float[5, 5];
+        public float grid_center = DOWNSCREEN;
+        public float[,] grid_wobble = new float[Grid.MAX_COLUMNS, Grid.MAX_ROWS];
+        public float[,] grid_expand = new float[Grid.MAX_COLUMNS, Grid.MAX_ROWS];
         public Vector2[] box_pos = { new Vector2(19.8f, 19.8f), new Vector2(19.8f, -19.8f), new Vector2(-19.8f, -19.8f), new Vector2(-19.8f, 19.8f) };
 
         public float[] ch0 = { 0.02f, 0.06f, 0.18f, 0.10f, 0.00f, 0.27f };
@@ -717,15 +717,15 @@ namespace Ralvelia
 			Vector2 offset = Vector2.zero;
 			Color col;
 			Cell cell;
-			for (int j = 0; j < 5; ++j)
+			for (int j = 0; j < Grid.MAX_COLUMNS; ++j)
 			{
-				for (int k = 0; k < 5; ++k)
+				for (int k = 0; k < Grid.MAX_ROWS; ++k)
 				{
 					if (grid.bonus_amt[j, k] > 0 && grid.bonus_life[j, k] > 0.0f)
 					{
 						offset.y = (1.25f - grid.bonus_life[j, k]) * 10.0f;
 						t = Mathfx.Sinerp(0.0f, 1.0f, grid.bonus_life[j, k]);
-						alpha = (grid.bonus_life[j, k] >= 1.0f) ? (1.5f - grid.bonus_life[j, k]) * 2.0f : 1.0f;
+						alpha = (grid.bonus_life[j, k] >= 1.0f) ? (Grid.BONUS_LIFETIME - grid.bonus_life[j, k]) * 2.0f : 1.0f;
 						thickness = (0.75f - Mathf.Abs(grid.bonus_life[j, k] - 0.75f)) * 1.0f;
 						thickness = thickness * GMGRID_SZD;
 						cell = grid.cells[j, k];

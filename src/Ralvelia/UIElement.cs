@@ -164,7 +164,7 @@ public class UIElement
 						game.audio.PlayCue(ACCues.COLOR_SELECT, 1f, 0, false);
 					}
 				}
-				anim_state = (anim_state + 0.1f*RGame.FRAMETIME_RATIO)%(2*3.1415926535897931f);
+				anim_state = (anim_state + 0.1f*RGame.FRAMETIME_RATIO)%RGlobal.TAU;
 				anim_state2 = 0.5f + 0.5f * Mathf.Sin(anim_state);
 				if (flash) anim_state4 = alpha*alpha*alpha;
 				else anim_state4 = Mathf.Max(0, anim_state4 - RGame.FRAMETIME_ACTUAL*0.5f);
@@ -181,7 +181,7 @@ public class UIElement
 			break;
 			
 		default:
-			anim_state = (anim_state + 0.1f*RGame.FRAMETIME_RATIO)%(2*3.1415926535897931f);
+			anim_state = (anim_state + 0.1f*RGame.FRAMETIME_RATIO)%RGlobal.TAU;
 			anim_state2 = 0.5f + Mathf.Sin(anim_state)*0.5f;
 			anim_state3 = Mathf.Max(0, anim_state3 - RGame.FRAMETIME_ACTUAL);
 			
@@ -233,7 +233,7 @@ public class UIElement
 	public void DrawGameOver()
 	{
 		Vector2 pos = position;
-		Vector2 v2 = Vector2.up * AppearRev() * 800f;
+		Vector2 v2 = Vector2.up * AppearRev() * RGame.DOWNSCREEN;
 
 		DrawMenuFrame(pos+v2);
 		
@@ -291,7 +291,7 @@ public class UIElement
 	{
 		Vector2 pos = position;
 		pos.y = position.y - 8*UIGRID_SZ;
-		Vector2 v2 = Vector2.up * AppearRev()*800f;
+		Vector2 v2 = Vector2.up * AppearRev()*RGame.DOWNSCREEN;
 		game.grid_center = v2.y;
 		Color c = game.C_ui_bg0a;
 		Color c2 = Color.Lerp(game.BaseColor0(0), game.BaseColor2(0), game.flash_score);
@@ -321,7 +321,7 @@ public class UIElement
 		DrawNextList(pos + v2 - Vector2.right*0f);
 		
 		pos.y+= 1.25f*UIGRID_SZ;
-		SelectAndDrawTextButton(pos + v2 + Vector2.right*0f, "MENU", 6.5f, 1, false);	
+		SelectAndDrawTextButton(pos + v2 + Vector2.right*0f, "MENU", 6.5f, RUI.RELEASE_PAUSE, false);	
 	}
 
 	public void DrawNextList(Vector2 pos)
@@ -462,7 +462,7 @@ public class UIElement
 	public void DrawAdvanced()
 	{
 		Vector2 pos = position;
-		Vector2 v2 = Vector2.up * AppearRev() * 800f;
+		Vector2 v2 = Vector2.up * AppearRev() * RGame.DOWNSCREEN;
 
 		DrawMenuFrame(pos+v2);
 		
@@ -485,7 +485,7 @@ public class UIElement
 	public void DrawOptions()
 	{
 		Vector2 pos = position;
-		Vector2 v2 = Vector2.up * AppearRev() * 800f;
+		Vector2 v2 = Vector2.up * AppearRev() * RGame.DOWNSCREEN;
 
 		DrawMenuFrame(pos+v2);
 		
@@ -496,14 +496,14 @@ public class UIElement
 		SelectAndDrawTextButton(pos+v2, "HOW TO PLAY", 9f, 0, false);
 		
 		pos.y += 2.25f*UIGRID_SZ;
-		DrawBasicOption(pos+v2, "SOUND FX", game.VolumeName(game.opt_sfx_volume), 1, false);
+		DrawBasicOption(pos+v2, "SOUND FX", game.VolumeName(game.opt_sfx_volume), RUI.RELEASE_SFX, false);
 		
 		pos.y += 3f*UIGRID_SZ;
-		DrawBasicOption(pos+v2, "MUSIC", game.VolumeName(game.opt_music_volume), 2, true);
+		DrawBasicOption(pos+v2, "MUSIC", game.VolumeName(game.opt_music_volume), RUI.RELEASE_MUSIC, true);
 		
 		pos.y += 1.5f*UIGRID_SZ;
-		SelectAndDrawMiniButton(pos+v2 - Vector2.right*1.6f*UIGRID_SZ, "FIRE", 11, game.opt_music_track == 1);
-		SelectAndDrawMiniButton(pos+v2 + Vector2.right*1.6f*UIGRID_SZ, "ICE", 12, game.opt_music_track == 2);
+		SelectAndDrawMiniButton(pos+v2 - Vector2.right*1.6f*UIGRID_SZ, "FIRE", RUI.RELEASE_MUSIC_1, game.opt_music_track == 1);
+		SelectAndDrawMiniButton(pos+v2 + Vector2.right*1.6f*UIGRID_SZ, "ICE", RUI.RELEASE_MUSIC_2, game.opt_music_track == 2);
 		
 		pos.y += 3.5f*UIGRID_SZ;
 		DrawBlock(pos+v2, 6f, 3.5f);
@@ -522,11 +522,11 @@ public class UIElement
 		}
 
 		pos.y += 1.25f*UIGRID_SZ;
-		SelectAndDrawMiniButton(pos+v2 - Vector2.right*1.6f*UIGRID_SZ, "LIGHT", 13, !game.opt_dark_bg);
-		SelectAndDrawMiniButton(pos+v2 + Vector2.right*1.6f*UIGRID_SZ, "DARK", 14, game.opt_dark_bg);
+		SelectAndDrawMiniButton(pos+v2 - Vector2.right*1.6f*UIGRID_SZ, "LIGHT", RUI.RELEASE_BG_LIGHT, !game.opt_dark_bg);
+		SelectAndDrawMiniButton(pos+v2 + Vector2.right*1.6f*UIGRID_SZ, "DARK", RUI.RELEASE_BG_DARK, game.opt_dark_bg);
 		
 		pos.y = position.y + 14f*UIGRID_SZH;
-		SelectAndDrawTextButton(pos+v2, "MAIN MENU", 9f, 10, false);
+		SelectAndDrawTextButton(pos+v2, "MAIN MENU", 9f, RUI.RELEASE_MAIN_MENU, false);
 		pos.y -= 1.25f*UIGRID_SZ;
 		SelectAndDrawTextButton(pos+v2, "ADVANCED", 9f, 20, false);
 	}	
@@ -534,7 +534,7 @@ public class UIElement
 	public void DrawAchievements()
 	{
 		Vector2 pos = position;
-		Vector2 v2 = Vector2.up * AppearRev() * 800f;
+		Vector2 v2 = Vector2.up * AppearRev() * RGame.DOWNSCREEN;
 
 		DrawMenuFrame(pos+v2);
 		
@@ -588,7 +588,7 @@ public class UIElement
 	public void DrawHighScores()
 	{
 		Vector2 pos = position;
-		Vector2 v2 = Vector2.up * AppearRev() * 800f;
+		Vector2 v2 = Vector2.up * AppearRev() * RGame.DOWNSCREEN;
 
 		DrawMenuFrame(pos+v2);
 		
@@ -596,7 +596,7 @@ public class UIElement
 		DrawSimpleLabel(pos+v2, "BEST SCORES", 4.5f);
 		
 		pos.y += 0.75f*UIGRID_SZ;
-		for (int i = 0; i < 15; i++)
+		for (int i = 0; i < RGame.NUM_SCORES; i++)
 		{
 			if (i == 0)
 			{
@@ -618,7 +618,7 @@ public class UIElement
 		DrawSimpleLabel(pos+v2, "BEST SWYPES", 4.5f);
 		
 		pos.y += 0.75f*UIGRID_SZ;
-		for (int i = 0; i < 5; i++)
+		for (int i = 0; i < RGame.NUM_MOVES; i++)
 		{
 			if (game.HighMoveNonZero(i))
 			{
@@ -670,7 +670,7 @@ public class UIElement
 	public void DrawHowToPlay()
 	{
 		Vector2 pos = position;
-		Vector2 v2 = Vector2.up * AppearRev() * 800f;
+		Vector2 v2 = Vector2.up * AppearRev() * RGame.DOWNSCREEN;
 
 		DrawMenuFrame(pos+v2);
 		
@@ -706,13 +706,13 @@ public class UIElement
 		DrawSimpleLabelGray(pos+v2 - Vector2.up*GMGRID_SZ, "SPECIAL BLOCKS", 4.25f);
 		
 		pos.y -= 0.75f*UIGRID_SZ;
-		c.special = 4;
+		c.special = RUI.SPAWN_FOUR_BLOCK;
 		posb.x = GMGRID_SZ*-1f;
 		game.DrawSoloBlock2(pos+v2 + posb, c);
 		posb.x = 0f;
 		game.DrawQuadUI(pos+v2 + posb, 25f, 25f, game.C_ui_bg0, 1f, 49, EdgeFade.NONE);
 		game.DrawQuadUI(pos+v2 + posb, 25f, 25f, game.C_ui_bg1, 1f, 67, EdgeFade.NONE);
-		c.special = 0;
+		c.special = RUI.SPAWN_NORMAL;
 		
 		c.type = CellType.CROSS;
 		posb.x = GMGRID_SZ*1;
@@ -720,13 +720,13 @@ public class UIElement
 		
 		pos.y += GMGRID_SZ;
 		c.type = CellType.NORMAL;
-		c.special = 5;
+		c.special = RUI.SPAWN_FIVE_BLOCK;
 		posb.x = GMGRID_SZ*-1f;
 		game.DrawSoloBlock2(pos+v2 + posb, c);
 		posb.x = 0f;
 		game.DrawQuadUI(pos+v2 + posb, 25f, 25f, game.C_ui_bg0, 1f, 49, EdgeFade.NONE);
 		game.DrawQuadUI(pos+v2 + posb, 25f, 25f, game.C_ui_bg1, 1f, 67, EdgeFade.NONE);
-		c.special = 0;
+		c.special = RUI.SPAWN_NORMAL;
 		
 		c.type = CellType.BOMB;
 		posb.x = GMGRID_SZ*1;
@@ -739,7 +739,7 @@ public class UIElement
 	public void DrawRateGame()
 	{
 		Vector2 pos = position;
-		Vector2 v2 = Vector2.up * AppearRev() * 800f;
+		Vector2 v2 = Vector2.up * AppearRev() * RGame.DOWNSCREEN;
 
 		DrawMenuFrame(pos+v2);
 		
@@ -755,7 +755,7 @@ public class UIElement
 	public void DrawPurchaseGame()
 	{
 		Vector2 pos = position;
-		Vector2 v2 = Vector2.up * AppearRev() * 800f;
+		Vector2 v2 = Vector2.up * AppearRev() * RGame.DOWNSCREEN;
 
 		DrawMenuFrame(pos+v2);
 		
@@ -777,7 +777,7 @@ public class UIElement
 	public void DrawMoreGames()
 	{
 		Vector2 pos = position;
-		Vector2 v2 = Vector2.up * AppearRev() * 800f;
+		Vector2 v2 = Vector2.up * AppearRev() * RGame.DOWNSCREEN;
 
 		DrawMenuFrame(pos+v2);
 		
@@ -819,22 +819,22 @@ public class UIElement
 	public void DrawPause()
 	{
 		Vector2 pos = position;
-		Vector2 v2 = Vector2.up * AppearRev() * 800f;
+		Vector2 v2 = Vector2.up * AppearRev() * RGame.DOWNSCREEN;
 
 		DrawMenuFrame(pos+v2);
 		
 		pos.y -= 7.25f*UIGRID_SZ;
-		SelectAndDrawTextButton(pos+v2, "PLAY", 4.25f, 0, false, true);
+		SelectAndDrawTextButton(pos+v2, "PLAY", 4.25f, RUI.RELEASE_CONTINUE, false, true);
 
 		pos.y += 3f*UIGRID_SZ;
-		DrawBasicOption(pos+v2, "SOUND FX", game.VolumeName(game.opt_sfx_volume), 1, false);
+		DrawBasicOption(pos+v2, "SOUND FX", game.VolumeName(game.opt_sfx_volume), RUI.RELEASE_SFX, false);
 		
 		pos.y += 3f*UIGRID_SZ;
-		DrawBasicOption(pos+v2, "MUSIC", game.VolumeName(game.opt_music_volume), 2, true);
+		DrawBasicOption(pos+v2, "MUSIC", game.VolumeName(game.opt_music_volume), RUI.RELEASE_MUSIC, true);
 		
 		pos.y += 1.5f*UIGRID_SZ;
-		SelectAndDrawMiniButton(pos+v2 - Vector2.right*1.6f*UIGRID_SZ, "FIRE", 11, game.opt_music_track == 1);
-		SelectAndDrawMiniButton(pos+v2 + Vector2.right*1.6f*UIGRID_SZ, "ICE", 12, game.opt_music_track == 2);
+		SelectAndDrawMiniButton(pos+v2 - Vector2.right*1.6f*UIGRID_SZ, "FIRE", RUI.RELEASE_MUSIC_1, game.opt_music_track == 1);
+		SelectAndDrawMiniButton(pos+v2 + Vector2.right*1.6f*UIGRID_SZ, "ICE", RUI.RELEASE_MUSIC_2, game.opt_music_track == 2);
 		
 		pos.y += 3.5f*UIGRID_SZ;
 		DrawBlock(pos+v2, 6f, 3.5f);
@@ -853,18 +853,18 @@ public class UIElement
 		}
 		
 		pos.y += 1.25f*UIGRID_SZ;
-		SelectAndDrawMiniButton(pos+v2 - Vector2.right*1.6f*UIGRID_SZ, "LIGHT", 13, !game.opt_dark_bg);
-		SelectAndDrawMiniButton(pos+v2 + Vector2.right*1.6f*UIGRID_SZ, "DARK", 14, game.opt_dark_bg);
+		SelectAndDrawMiniButton(pos+v2 - Vector2.right*1.6f*UIGRID_SZ, "LIGHT", RUI.RELEASE_BG_LIGHT, !game.opt_dark_bg);
+		SelectAndDrawMiniButton(pos+v2 + Vector2.right*1.6f*UIGRID_SZ, "DARK", RUI.RELEASE_BG_DARK, game.opt_dark_bg);
 		
 		pos.y = position.y + 14f*UIGRID_SZH;
-		SelectAndDrawTextButton(pos+v2, "MAIN MENU", 9f, 10, false);
+		SelectAndDrawTextButton(pos+v2, "MAIN MENU", 9f, RUI.RELEASE_MAIN_MENU, false);
 	}	
 
 	public void SelectAndDraw2ColorButton(Vector2 pos, int idx)
 	{
 		bool fade = (idx-1 > game.achievements.GetAchievementCount());
 		
-		SelectAndDrawTextButton(pos, string.Empty, 1.6f, 3+idx, fade);
+		SelectAndDrawTextButton(pos, string.Empty, 1.6f, RUI.RELEASE_COLOR1+idx, fade);
 		
 		if (idx == game.color_idx)
 		{
@@ -1036,7 +1036,7 @@ public class UIElement
 	public void DrawMainMenu()
 	{
 		Vector2 pos = position;
-		Vector2 v2 = Vector2.up * AppearRev() * 800f;
+		Vector2 v2 = Vector2.up * AppearRev() * RGame.DOWNSCREEN;
 		DrawMenuFrame(pos+v2);
 
 		pos.y -= UIGRID_SZ*7.25f;
@@ -1088,9 +1088,9 @@ public class UIElement
 		
 		Vector2 v2;
 		float dist = 32f;
-		for (int x = 0; x < 5; x++)
+		for (int x = 0; x < Grid.MAX_COLUMNS; x++)
 		{
-			for (int y = 0; y < 5; y++)
+			for (int y = 0; y < Grid.MAX_ROWS; y++)
 			{
 				v2.x = dist * (x-2);
 				v2.y = dist * (2-y);
@@ -1247,16 +1247,16 @@ public class UIElement
 	{
 		Color c = game.C_black;
 		c.a = 0.4f;
-		game.DrawMonoString(s, pos + Vector2.up*2f, 1f*scale, c,
+		game.DrawMonoString(s, pos + Vector2.up*2f, LARGE_STRING*scale, c,
 			so, false);
-		game.DrawMonoString(s, pos, 1f*scale, c1,
+		game.DrawMonoString(s, pos, LARGE_STRING*scale, c1,
 			so, false);
 	}
 	
 	public void DrawStringLarge(string s, Vector2 pos, float scale,
 		StringOffset so, Color c1, bool outline = false)
 	{
-		game.DrawMonoString(s, pos, 1f*scale, c1,
+		game.DrawMonoString(s, pos, LARGE_STRING*scale, c1,
 			so, outline);
 	}
 
@@ -1264,14 +1264,14 @@ public class UIElement
 		StringOffset so, Color c1, float a)
 	{
 		c1.a = a;
-		game.DrawMonoString(s, pos, 1f*scale, c1,
+		game.DrawMonoString(s, pos, LARGE_STRING*scale, c1,
 			so, false);
 	}
 	
 	public void DrawStringSmall(string s, Vector2 pos, float scale,
 		StringOffset so, Color c1)
 	{
-		game.DrawMonoString(s, pos, 0.5f*scale, c1,
+		game.DrawMonoString(s, pos, SMALL_STRING*scale, c1,
 			so, false);
 	}
 	
@@ -1279,7 +1279,7 @@ public class UIElement
 		StringOffset so, Color c1, float a)
 	{
 		c1.a = a;
-		game.DrawMonoString(s, pos, 0.5f*scale, c1,
+		game.DrawMonoString(s, pos, SMALL_STRING*scale, c1,
 			so, false);
 	}
 	
@@ -1288,9 +1288,9 @@ public class UIElement
 	{
 		Color c = game.C_black;
 		c.a = 0.4f;
-		game.DrawMonoString(s, pos + Vector2.up*1f, 0.5f*scale, c,
+		game.DrawMonoString(s, pos + Vector2.up*1f, SMALL_STRING*scale, c,
 			so, false);
-		game.DrawMonoString(s, pos, 0.5f*scale, c1,
+		game.DrawMonoString(s, pos, SMALL_STRING*scale, c1,
 			so, false);
 	}
 }

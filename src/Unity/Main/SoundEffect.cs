@@ -1,5 +1,5 @@
 // Sound effect indexes: UnityAudioLayer loads "SoundFX/<name>" for each and PlayCue/PlayCuePos take
-// the index. Named from what plays them; SFX_nn are slots no script plays.
+// the index. SFX_nn are slots no script plays.
 public enum SoundEffect
 {
 	UI_SELECT = 0, UI_BUTTON = 1, CROSS_BLAST = 2, SFX_03 = 3, SFX_04 = 4, SFX_05 = 5,
